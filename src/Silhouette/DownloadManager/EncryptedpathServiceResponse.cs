@@ -1,0 +1,9 @@
+namespace SyreRen
+{
+    class EncryptedpathServiceResponse
+    {
+        public string code { get; set; }
+        public string message { get; set; }
+        public string hash { get; set; }
+    }
+}
