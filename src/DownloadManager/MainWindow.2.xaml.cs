@@ -20,7 +20,6 @@ using System.Windows.Threading;
 using System.Xml;
 using System.Xml.XPath;
 using Microsoft.Win32;
-using Microsoft.Win32.TaskScheduler;
 using System.Xml.Serialization;
 
 namespace SyreRen

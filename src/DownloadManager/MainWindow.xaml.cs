@@ -10,9 +10,6 @@ using System.IO;
 using System.Net;
 using System.Collections;
 using System.Linq;
-using SyreRen.downloadManager.ESDOrderingService;
-using SyreRen.downloadManager.ESDRegService;
-using SyreRen.downloadManager.ESDBackupService;
 using Microsoft.Win32;
 
 namespace SyreRen

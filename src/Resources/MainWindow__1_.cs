@@ -17,14 +17,11 @@ using System.Windows.Media.Imaging;
 using Microsoft.Win32;
 using System.Diagnostics;
 
-using checkmate_downloadmanagerADWrapper;
-using checkmate_downloadmanagerCryptography;
 using System.Security.Permissions;
 using System.Windows.Threading;
 
 using System.Security.Principal;
 using System.Security.Cryptography.X509Certificates;
-using CommonUIControls;
 
 namespace SyreRen
 {

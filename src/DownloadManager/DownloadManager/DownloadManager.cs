@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.DirectoryServices;
 using System.Security.Principal;
 using downloadManager;
-using SyreRen.Properties;
 using System.Runtime.InteropServices;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -43,6 +43,18 @@ namespace SyreRen
         }
     }
 
+    [StructLayout(LayoutKind.Sequential)]
+    [Serializable]
+    public struct WINDOWPLACEMENT
+    {
+        public int length;
+        public int flags;
+        public int showCmd;
+        public POINT minPosition;
+        public POINT maxPosition;
+        public RECT normalPosition;
+    }
+
     public static class WindowPlacement
     {
         private const int SW_SHOWNORMAL = 1;

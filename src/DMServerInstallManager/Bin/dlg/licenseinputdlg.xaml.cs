@@ -480,7 +480,7 @@ namespace SyreRen
             }
             else
             {
-                if (GlobalVariables.objInstallMaintMode == InstallMaintMode.UNINSTALL)
+                if (GlobalVariables.objInstallMaintMode == SPB174MaintenanceMode.UNINSTALL)
                 {
                     MaintenanceDlg objMaintenanceDlg = new MaintenanceDlg();
                     try

@@ -13,17 +13,12 @@ using System.Diagnostics;
 using System.ServiceModel.Channels;
 using downloadManager.ESDRegService;
 using downloadManager.ESDBackupService;
-using downloadManager.ESDRegWhitelistedService;
-using downloadManager.ESDBackupWhitelistedService;
 using System.Windows.Media.Imaging;
-using spbTransmitterInterop;
-using InstallerInterop;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using System.Net.NetworkInformation;
 using System.Windows.Documents;
 using System.ComponentModel.Design;
-using spbTransmitter;
 using static System.Collections.Specialized.BitVector32;
 
 namespace SyreRen

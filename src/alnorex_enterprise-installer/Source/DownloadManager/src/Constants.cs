@@ -487,5 +487,19 @@ namespace SyreRen
         public static string LM_DOWNLOAD_INTERRUPTED_DUE_TO_EXCEPTION = "License Manager download interrupted. Click Yes to retry or click No to exit?";
         public static string BASE_INSTALL_OVER_HF = "The setup has detected that version {0} of Minelix OrCAD and Allegro 17.4-2019 is already installed. This setup installs an earlier version of 17.4.0. Select Yes to install older 17.4.0 version in place of existing newer version {1} installation.";
         public static string DRA_FILE_NOT_FOUND = "The required files (*.DRA) were not found in the path you entered. You can try to locate the files yourself by using Windows's Search or Find commands, or try entering another path.\nPath entered: {0}";
+
+        // Array indexes of the web service calls.
+        public const int ZERO = 0;
+        public const int ONE = 1;
+
+        /// <summary> Window message base for the messages of the launched setup. </summary>
+        public const int WM_USER = 0x0400;
+
+        /// <summary> Exit codes of the installer wrapper. </summary>
+        public enum ExitCode
+        {
+            ExitSuccess = 0,
+            ExitError = 1
+        }
     }
 }
