@@ -455,4 +455,253 @@ namespace downloadManager.ESDRegService {
             return base.Channel.getURLForStaticFilesAsync(request);
         }
     }
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1055.0")]
+    [System.Diagnostics.DebuggerStepThrough()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://webservice.esd.minelix.com/")]
+    [System.SerializableAttribute()]
+    public partial class releaseInfo : object, System.ComponentModel.INotifyPropertyChanged {
+        private string releaseNameField;
+        private string releaseTypeField;
+        private string platFormField;
+        private string messageField;
+        private string errCodeField;
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
+        public string releaseName {
+            get {
+                return this.releaseNameField;
+            }
+            set {
+                this.releaseNameField = value;
+                this.RaisePropertyChanged("releaseName");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=1)]
+        public string releaseType {
+            get {
+                return this.releaseTypeField;
+            }
+            set {
+                this.releaseTypeField = value;
+                this.RaisePropertyChanged("releaseType");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=2)]
+        public string platForm {
+            get {
+                return this.platFormField;
+            }
+            set {
+                this.platFormField = value;
+                this.RaisePropertyChanged("platForm");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=3)]
+        public string message {
+            get {
+                return this.messageField;
+            }
+            set {
+                this.messageField = value;
+                this.RaisePropertyChanged("message");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=4)]
+        public string errCode {
+            get {
+                return this.errCodeField;
+            }
+            set {
+                this.errCodeField = value;
+                this.RaisePropertyChanged("errCode");
+            }
+        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1055.0")]
+    [System.Diagnostics.DebuggerStepThrough()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://webservice.esd.minelix.com/")]
+    [System.SerializableAttribute()]
+    public partial class paramInfo : object, System.ComponentModel.INotifyPropertyChanged {
+        private string paramNameField;
+        private string paramValueField;
+        private bool hashedField;
+        private bool hashedSpecifiedField;
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
+        public string paramName {
+            get {
+                return this.paramNameField;
+            }
+            set {
+                this.paramNameField = value;
+                this.RaisePropertyChanged("paramName");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=1)]
+        public string paramValue {
+            get {
+                return this.paramValueField;
+            }
+            set {
+                this.paramValueField = value;
+                this.RaisePropertyChanged("paramValue");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=2)]
+        public bool hashed {
+            get {
+                return this.hashedField;
+            }
+            set {
+                this.hashedField = value;
+                this.RaisePropertyChanged("hashed");
+            }
+        }
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool hashedSpecified {
+            get {
+                return this.hashedSpecifiedField;
+            }
+            set {
+                this.hashedSpecifiedField = value;
+                this.RaisePropertyChanged("hashedSpecified");
+            }
+        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.6.1055.0")]
+    [System.Diagnostics.DebuggerStepThrough()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://webservice.esd.minelix.com/")]
+    [System.SerializableAttribute()]
+    public partial class URLInfo : object, System.ComponentModel.INotifyPropertyChanged {
+        private string urlField;
+        private string timeToLiveField;
+        private string encrpytedUrlField;
+        private string messageField;
+        private string errCodeField;
+        private paramInfo[] paramListField;
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=0)]
+        public string url {
+            get {
+                return this.urlField;
+            }
+            set {
+                this.urlField = value;
+                this.RaisePropertyChanged("url");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=1)]
+        public string timeToLive {
+            get {
+                return this.timeToLiveField;
+            }
+            set {
+                this.timeToLiveField = value;
+                this.RaisePropertyChanged("timeToLive");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=2)]
+        public string encrpytedUrl {
+            get {
+                return this.encrpytedUrlField;
+            }
+            set {
+                this.encrpytedUrlField = value;
+                this.RaisePropertyChanged("encrpytedUrl");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=3)]
+        public string message {
+            get {
+                return this.messageField;
+            }
+            set {
+                this.messageField = value;
+                this.RaisePropertyChanged("message");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=4)]
+        public string errCode {
+            get {
+                return this.errCodeField;
+            }
+            set {
+                this.errCodeField = value;
+                this.RaisePropertyChanged("errCode");
+            }
+        }
+        [System.Xml.Serialization.XmlElementAttribute("paramList", Form=System.Xml.Schema.XmlSchemaForm.Unqualified, Order=5)]
+        public paramInfo[] paramList {
+            get {
+                return this.paramListField;
+            }
+            set {
+                this.paramListField = value;
+                this.RaisePropertyChanged("paramList");
+            }
+        }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://webservice.esd.minelix.com/", ConfigurationName="ESDRegService.ESDEntitlementServiceAPI")]
+    public interface ESDEntitlementServiceAPI {
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDRegService.createAppSessionResponse createAppSession(downloadManager.ESDRegService.createAppSessionRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDRegService.createAppSessionResponse> createAppSessionAsync(downloadManager.ESDRegService.createAppSessionRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDRegService.setUserEntitlementResponse setUserEntitlement(downloadManager.ESDRegService.setUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDRegService.setUserEntitlementResponse> setUserEntitlementAsync(downloadManager.ESDRegService.setUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDRegService.removeUserEntitlementResponse removeUserEntitlement(downloadManager.ESDRegService.removeUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDRegService.removeUserEntitlementResponse> removeUserEntitlementAsync(downloadManager.ESDRegService.removeUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDRegService.getUserEntitlementForAdminResponse getUserEntitlementForAdmin(downloadManager.ESDRegService.getUserEntitlementForAdminRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDRegService.getUserEntitlementForAdminResponse> getUserEntitlementForAdminAsync(downloadManager.ESDRegService.getUserEntitlementForAdminRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDRegService.getUserEntitlementResponse getUserEntitlement(downloadManager.ESDRegService.getUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDRegService.getUserEntitlementResponse> getUserEntitlementAsync(downloadManager.ESDRegService.getUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDRegService.getURLEncryptionResponse getURLEncryption(downloadManager.ESDRegService.getURLEncryptionRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDRegService.getURLEncryptionResponse> getURLEncryptionAsync(downloadManager.ESDRegService.getURLEncryptionRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDRegService.getURLForStaticFilesResponse getURLForStaticFiles(downloadManager.ESDRegService.getURLForStaticFilesRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDRegService.getURLForStaticFilesResponse> getURLForStaticFilesAsync(downloadManager.ESDRegService.getURLForStaticFilesRequest request);
+    }
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public interface ESDEntitlementServiceAPIChannel : downloadManager.ESDRegService.ESDEntitlementServiceAPI, System.ServiceModel.IClientChannel {
+    }
 }

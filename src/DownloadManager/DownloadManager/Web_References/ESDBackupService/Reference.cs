@@ -566,4 +566,285 @@ namespace downloadManager.ESDBackupService {
             this.urlList = urlList;
         }
     }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [MessageContractAttribute(WrapperName="setUserEntitlementReq", WrapperNamespace="http://webservice.esd.example/", IsWrapped=true)]
+    public partial class setUserEntitlementRequest {
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string adminLoginId;
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string adminPassword;
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string loginIdForEntitlement;
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute("releaseList", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public releaseInfo[] releaseList;
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string domainForEntitlement;
+        public setUserEntitlementRequest() {
+        }
+        public setUserEntitlementRequest(string adminLoginId, string adminPassword, string loginIdForEntitlement, releaseInfo[] releaseList, string domainForEntitlement) {
+            this.adminLoginId = adminLoginId;
+            this.adminPassword = adminPassword;
+            this.loginIdForEntitlement = loginIdForEntitlement;
+            this.releaseList = releaseList;
+            this.domainForEntitlement = domainForEntitlement;
+        }
+    }
+
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [MessageContractAttribute(WrapperName="setUserEntitlementRes", WrapperNamespace="http://webservice.esd.example/", IsWrapped=true)]
+    public partial class setUserEntitlementResponse {
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public bool success;
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string errCode;
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string message;
+        public setUserEntitlementResponse() {
+        }
+        public setUserEntitlementResponse(bool success, string errCode, string message) {
+            this.success = success;
+            this.errCode = errCode;
+            this.message = message;
+        }
+    }
+
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [MessageContractAttribute(WrapperName="getUserEntitlementForAdminReq", WrapperNamespace="http://webservice.esd.example/", IsWrapped=true)]
+    public partial class getUserEntitlementForAdminRequest {
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string adminLoginId;
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string adminPassword;
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string loginIdForEntitlement;
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string domainForEntitlement;
+        public getUserEntitlementForAdminRequest() {
+        }
+        public getUserEntitlementForAdminRequest(string adminLoginId, string adminPassword, string loginIdForEntitlement, string domainForEntitlement) {
+            this.adminLoginId = adminLoginId;
+            this.adminPassword = adminPassword;
+            this.loginIdForEntitlement = loginIdForEntitlement;
+            this.domainForEntitlement = domainForEntitlement;
+        }
+    }
+
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [MessageContractAttribute(WrapperName="getUserEntitlementReq", WrapperNamespace="http://webservice.esd.example/", IsWrapped=true)]
+    public partial class getUserEntitlementRequest {
+        [MessageBodyMemberAttribute(Namespace="http://webservice.esd.example/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string authenticationToken;
+        public getUserEntitlementRequest() {
+        }
+        public getUserEntitlementRequest(string authenticationToken) {
+            this.authenticationToken = authenticationToken;
+        }
+    }
+
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://webservice.esd.example/", ConfigurationName="ESDBackupService.ESDEntitlementServiceAPI")]
+    public interface ESDEntitlementServiceAPI {
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDBackupService.createAppSessionResponse createAppSession(downloadManager.ESDBackupService.createAppSessionRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDBackupService.createAppSessionResponse> createAppSessionAsync(downloadManager.ESDBackupService.createAppSessionRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDBackupService.setUserEntitlementResponse setUserEntitlement(downloadManager.ESDBackupService.setUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDBackupService.setUserEntitlementResponse> setUserEntitlementAsync(downloadManager.ESDBackupService.setUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDBackupService.removeUserEntitlementResponse removeUserEntitlement(downloadManager.ESDBackupService.removeUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDBackupService.removeUserEntitlementResponse> removeUserEntitlementAsync(downloadManager.ESDBackupService.removeUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDBackupService.getUserEntitlementForAdminResponse getUserEntitlementForAdmin(downloadManager.ESDBackupService.getUserEntitlementForAdminRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDBackupService.getUserEntitlementForAdminResponse> getUserEntitlementForAdminAsync(downloadManager.ESDBackupService.getUserEntitlementForAdminRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDBackupService.getUserEntitlementResponse getUserEntitlement(downloadManager.ESDBackupService.getUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDBackupService.getUserEntitlementResponse> getUserEntitlementAsync(downloadManager.ESDBackupService.getUserEntitlementRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDBackupService.getURLEncryptionResponse getURLEncryption(downloadManager.ESDBackupService.getURLEncryptionRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDBackupService.getURLEncryptionResponse> getURLEncryptionAsync(downloadManager.ESDBackupService.getURLEncryptionRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
+        downloadManager.ESDBackupService.getURLForStaticFilesResponse getURLForStaticFiles(downloadManager.ESDBackupService.getURLForStaticFilesRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="", ReplyAction="*")]
+        System.Threading.Tasks.Task<downloadManager.ESDBackupService.getURLForStaticFilesResponse> getURLForStaticFilesAsync(downloadManager.ESDBackupService.getURLForStaticFilesRequest request);
+    }
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public interface ESDEntitlementServiceAPIChannel : downloadManager.ESDBackupService.ESDEntitlementServiceAPI, System.ServiceModel.IClientChannel {
+    }
+
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public partial class ESDEntitlementServiceAPIClient : System.ServiceModel.ClientBase<ESDEntitlementServiceAPI>, ESDEntitlementServiceAPI {
+        public ESDEntitlementServiceAPIClient() {
+        }
+        public ESDEntitlementServiceAPIClient(string endpointConfigurationName) : 
+                base(endpointConfigurationName) {
+        }
+        public ESDEntitlementServiceAPIClient(string endpointConfigurationName, string remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        public ESDEntitlementServiceAPIClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        public ESDEntitlementServiceAPIClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress) {
+        }
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        downloadManager.ESDBackupService.createAppSessionResponse downloadManager.ESDBackupService.ESDEntitlementServiceAPI.createAppSession(downloadManager.ESDBackupService.createAppSessionRequest request) {
+            return base.Channel.createAppSession(request);
+        }
+        public bool createAppSession(string loginId, string password, out string errCode, out string message, out string authenticationToken) {
+            downloadManager.ESDBackupService.createAppSessionRequest inValue = new downloadManager.ESDBackupService.createAppSessionRequest();
+            inValue.loginId = loginId;
+            inValue.password = password;
+            downloadManager.ESDBackupService.createAppSessionResponse retVal = ((downloadManager.ESDBackupService.ESDEntitlementServiceAPI)(this)).createAppSession(inValue);
+            errCode = retVal.errCode;
+            message = retVal.message;
+            authenticationToken = retVal.authenticationToken;
+            return retVal.success;
+        }
+        public System.Threading.Tasks.Task<downloadManager.ESDBackupService.createAppSessionResponse> createAppSessionAsync(downloadManager.ESDBackupService.createAppSessionRequest request) {
+            return base.Channel.createAppSessionAsync(request);
+        }
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        downloadManager.ESDBackupService.setUserEntitlementResponse downloadManager.ESDBackupService.ESDEntitlementServiceAPI.setUserEntitlement(downloadManager.ESDBackupService.setUserEntitlementRequest request) {
+            return base.Channel.setUserEntitlement(request);
+        }
+        public bool setUserEntitlement(string adminLoginId, string adminPassword, string loginIdForEntitlement, releaseInfo[] releaseList, string domainForEntitlement, out string message, out string errCode) {
+            downloadManager.ESDBackupService.setUserEntitlementRequest inValue = new downloadManager.ESDBackupService.setUserEntitlementRequest();
+            inValue.adminLoginId = adminLoginId;
+            inValue.adminPassword = adminPassword;
+            inValue.loginIdForEntitlement = loginIdForEntitlement;
+            inValue.releaseList = releaseList;
+            inValue.domainForEntitlement = domainForEntitlement;
+            downloadManager.ESDBackupService.setUserEntitlementResponse retVal = ((downloadManager.ESDBackupService.ESDEntitlementServiceAPI)(this)).setUserEntitlement(inValue);
+            message = retVal.message;
+            errCode = retVal.errCode;
+            return retVal.success;
+        }
+        public System.Threading.Tasks.Task<downloadManager.ESDBackupService.setUserEntitlementResponse> setUserEntitlementAsync(downloadManager.ESDBackupService.setUserEntitlementRequest request) {
+            return base.Channel.setUserEntitlementAsync(request);
+        }
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        downloadManager.ESDBackupService.removeUserEntitlementResponse downloadManager.ESDBackupService.ESDEntitlementServiceAPI.removeUserEntitlement(downloadManager.ESDBackupService.removeUserEntitlementRequest request) {
+            return base.Channel.removeUserEntitlement(request);
+        }
+        public bool removeUserEntitlement(string adminLoginId, string adminPassword, string loginIdForEntitlement, releaseInfo[] releaseList, out string message, out string errCode) {
+            downloadManager.ESDBackupService.removeUserEntitlementRequest inValue = new downloadManager.ESDBackupService.removeUserEntitlementRequest();
+            inValue.adminLoginId = adminLoginId;
+            inValue.adminPassword = adminPassword;
+            inValue.loginIdForEntitlement = loginIdForEntitlement;
+            inValue.releaseList = releaseList;
+            downloadManager.ESDBackupService.removeUserEntitlementResponse retVal = ((downloadManager.ESDBackupService.ESDEntitlementServiceAPI)(this)).removeUserEntitlement(inValue);
+            message = retVal.message;
+            errCode = retVal.errCode;
+            return retVal.success;
+        }
+        public System.Threading.Tasks.Task<downloadManager.ESDBackupService.removeUserEntitlementResponse> removeUserEntitlementAsync(downloadManager.ESDBackupService.removeUserEntitlementRequest request) {
+            return base.Channel.removeUserEntitlementAsync(request);
+        }
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        downloadManager.ESDBackupService.getUserEntitlementForAdminResponse downloadManager.ESDBackupService.ESDEntitlementServiceAPI.getUserEntitlementForAdmin(downloadManager.ESDBackupService.getUserEntitlementForAdminRequest request) {
+            return base.Channel.getUserEntitlementForAdmin(request);
+        }
+        public bool getUserEntitlementForAdmin(string adminLoginId, string adminPassword, string loginIdForEntitlement, string domainForEntitlement, out string message, out string errCode, out releaseInfo[] releaseList) {
+            downloadManager.ESDBackupService.getUserEntitlementForAdminRequest inValue = new downloadManager.ESDBackupService.getUserEntitlementForAdminRequest();
+            inValue.adminLoginId = adminLoginId;
+            inValue.adminPassword = adminPassword;
+            inValue.loginIdForEntitlement = loginIdForEntitlement;
+            inValue.domainForEntitlement = domainForEntitlement;
+            downloadManager.ESDBackupService.getUserEntitlementForAdminResponse retVal = ((downloadManager.ESDBackupService.ESDEntitlementServiceAPI)(this)).getUserEntitlementForAdmin(inValue);
+            message = retVal.message;
+            errCode = retVal.errCode;
+            releaseList = retVal.releaseList;
+            return retVal.success;
+        }
+        public System.Threading.Tasks.Task<downloadManager.ESDBackupService.getUserEntitlementForAdminResponse> getUserEntitlementForAdminAsync(downloadManager.ESDBackupService.getUserEntitlementForAdminRequest request) {
+            return base.Channel.getUserEntitlementForAdminAsync(request);
+        }
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        downloadManager.ESDBackupService.getUserEntitlementResponse downloadManager.ESDBackupService.ESDEntitlementServiceAPI.getUserEntitlement(downloadManager.ESDBackupService.getUserEntitlementRequest request) {
+            return base.Channel.getUserEntitlement(request);
+        }
+        public bool getUserEntitlement(string authenticationToken, out string errCode, out string message, out releaseInfo[] releaseList) {
+            downloadManager.ESDBackupService.getUserEntitlementRequest inValue = new downloadManager.ESDBackupService.getUserEntitlementRequest();
+            inValue.authenticationToken = authenticationToken;
+            downloadManager.ESDBackupService.getUserEntitlementResponse retVal = ((downloadManager.ESDBackupService.ESDEntitlementServiceAPI)(this)).getUserEntitlement(inValue);
+            errCode = retVal.errCode;
+            message = retVal.message;
+            releaseList = retVal.releaseList;
+            return retVal.success;
+        }
+        public System.Threading.Tasks.Task<downloadManager.ESDBackupService.getUserEntitlementResponse> getUserEntitlementAsync(downloadManager.ESDBackupService.getUserEntitlementRequest request) {
+            return base.Channel.getUserEntitlementAsync(request);
+        }
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        downloadManager.ESDBackupService.getURLEncryptionResponse downloadManager.ESDBackupService.ESDEntitlementServiceAPI.getURLEncryption(downloadManager.ESDBackupService.getURLEncryptionRequest request) {
+            return base.Channel.getURLEncryption(request);
+        }
+        public bool getURLEncryption(string authenticationToken, ref URLInfo[] urlList, out string errCode, out string message) {
+            downloadManager.ESDBackupService.getURLEncryptionRequest inValue = new downloadManager.ESDBackupService.getURLEncryptionRequest();
+            inValue.authenticationToken = authenticationToken;
+            inValue.urlList = urlList;
+            downloadManager.ESDBackupService.getURLEncryptionResponse retVal = ((downloadManager.ESDBackupService.ESDEntitlementServiceAPI)(this)).getURLEncryption(inValue);
+            errCode = retVal.errCode;
+            message = retVal.message;
+            urlList = retVal.urlList;
+            return retVal.success;
+        }
+        public System.Threading.Tasks.Task<downloadManager.ESDBackupService.getURLEncryptionResponse> getURLEncryptionAsync(downloadManager.ESDBackupService.getURLEncryptionRequest request) {
+            return base.Channel.getURLEncryptionAsync(request);
+        }
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        downloadManager.ESDBackupService.getURLForStaticFilesResponse downloadManager.ESDBackupService.ESDEntitlementServiceAPI.getURLForStaticFiles(downloadManager.ESDBackupService.getURLForStaticFilesRequest request) {
+            return base.Channel.getURLForStaticFiles(request);
+        }
+        public bool getURLForStaticFiles(string authenticationToken, ref URLInfo[] urlList, out string errCode, out string message) {
+            downloadManager.ESDBackupService.getURLForStaticFilesRequest inValue = new downloadManager.ESDBackupService.getURLForStaticFilesRequest();
+            inValue.authenticationToken = authenticationToken;
+            inValue.urlList = urlList;
+            downloadManager.ESDBackupService.getURLForStaticFilesResponse retVal = ((downloadManager.ESDBackupService.ESDEntitlementServiceAPI)(this)).getURLForStaticFiles(inValue);
+            errCode = retVal.errCode;
+            message = retVal.message;
+            urlList = retVal.urlList;
+            return retVal.success;
+        }
+        public System.Threading.Tasks.Task<downloadManager.ESDBackupService.getURLForStaticFilesResponse> getURLForStaticFilesAsync(downloadManager.ESDBackupService.getURLForStaticFilesRequest request) {
+            return base.Channel.getURLForStaticFilesAsync(request);
+        }
+    }
 }
