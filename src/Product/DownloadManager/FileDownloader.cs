@@ -208,7 +208,7 @@ namespace SyreRen
                         {
                             if (Utilities.GetFileChecksum(filepath) == urlAndChecksum.FILECHECKSUM)
                             {
-                                if (userResponse == ConfirmationResponse.None || userResponse == ConfirmationResponse.YesToAll)
+                                if (userResponse == ConfirmationResponse.None || userResponse == ConfirmationResponse.Yes || userResponse == ConfirmationResponse.YesToAll)
                                 {
                                     File.Delete(filepath);
                                 }

@@ -223,6 +223,7 @@ namespace SyreRen
 
         public void StartDownloadingMedia()
         {
+            BytesDownloaded = 0;
             try
             {
                 dynamic response = ESDConsumerHelper.GetInstance().GetResponseFromService();

@@ -400,7 +400,7 @@ namespace SyreRen
                      string time = remainings + " Hr " + iEstimateTimeR + " Minutes";
                      lblMediaEstimatedTime.Content = time + " remaining";
                  }
-                 else if(esTime>60)
+                 else if(dAvgEstimatedTime>60)
                      {
                          iEstimateTimeQ = (int)dAvgEstimatedTime / 60;
                          iEstimateTimeR = (int)(dAvgEstimatedTime % 60);
@@ -410,7 +410,7 @@ namespace SyreRen
                     string time = remainings + " Minutes " + iEstimateTimeR + " Seconds";
                     lblMediaEstimatedTime.Content = time + " remaining";
                 }
-                 else if(esTime<60 && esTime>1 )
+                 else if(dAvgEstimatedTime<60 && dAvgEstimatedTime>1 )
                  {
                      dAvgEstimatedTime = Math.Floor(dAvgEstimatedTime / 1);
                      string remainingTime = string.Format("{0:#,#.}", dAvgEstimatedTime);
@@ -447,7 +447,7 @@ namespace SyreRen
                 IsResumed = true;
                 IsCanceled = false;
                 IsStarted = true;
-                isActive = false;
+                isActive = true;
                 this._resumeMediaDownload(this.IsResumed, this);
                 btnPauseStart.Content = this.FindResource("Pause");
             }
