@@ -15,7 +15,7 @@ namespace SyreRen
     /// 
     internal class NotifyIconHelper : ApplicationContext
     {
-        private const int MSG_SETFOCUS_BRING_TO_FRONT = 0xA10C;
+        private const int MSG_SETFOCUS_BRING_TO_FRONT = 0xA124;
         private NotifyIcon objNotifyIcon;
         private ContextMenu objContextMenu;
         private System.ComponentModel.IContainer refContainer;

@@ -353,7 +353,7 @@ namespace SyreRen
                     SetDMStatusStripText();
                 }
             }
-            else if (currentSource == InstallationSource.http)
+            else if (currentSource == InstallationSource.server)
             {
                 statusStripStrings[0] = "Online";
                 if (downloadServerPath.StartsWith("http"))

@@ -100,7 +100,7 @@ namespace SyreRen
 
         private void SetPathsForInstallationAndHomeDir()
         {
-            if (GlobalVariables.bIsClientInstallation)
+            if (GlobalVariables.bIsExistingClientInstall)
             {
                 ServerInstallationDirPath.IsEnabled = false;
                 BrowseServerInstallationFolderBtn.IsEnabled = false;
@@ -147,7 +147,7 @@ namespace SyreRen
         private void SetDefaultHomeDirPath()
         {
             string strWindowsPath = Environment.GetEnvironmentVariable("SystemRoot");
-            GlobalVariables.HOME_DIR_PATH = strWindowsPath[0] + Constants.DEFAULT_LOCATION_FOR_HOME_DIR;
+            GlobalVariables.HOME_DIR_PATH = strWindowsPath[0] + ":\\" + Constants.DEFAULT_LOCATION_FOR_HOME_DIR;
             HomeDirPath.Text = GlobalVariables.HOME_DIR_PATH;
         }
 
@@ -234,6 +234,10 @@ namespace SyreRen
             if (AllowFirewall.IsChecked == true)
             {
                 GlobalVariables.bAllowFirewall = true;
+            }
+            else
+            {
+                GlobalVariables.bAllowFirewall = false;
             }
             return true;
         }

@@ -151,7 +151,7 @@ namespace SyreRen
 
                 HandleUserMode(InstallationSource.local);
             }
-            else if (Preferences.GetInstance().USERMODE == UserMode.SkipMode)
+            else if (Preferences.GetInstance().USERMODE == InstallationSource.server)
             {
 
                 HandleUserMode(InstallationSource.server);

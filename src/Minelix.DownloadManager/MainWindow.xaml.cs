@@ -132,7 +132,7 @@ namespace SyreRen
             for (int i = 0; i < listSize; i++)
             {
                 ReleaseDataItem itemInProgress = AllReleaseList[i];
-                if (itemInProgress.MediaReleaseType == MediaReleaseType.BASE && !string.IsNullOrEmpty(itemInProgress.InstalledVersion))
+                if (itemInProgress.MediaReleaseType == ReleaseType.BASE && !string.IsNullOrEmpty(itemInProgress.InstalledVersion))
                 {
                     installedItemCount++;
                     this.InstReleaseList.Add(itemInProgress);
@@ -235,7 +235,7 @@ namespace SyreRen
             ReleaseDataItem releaseToInstall = (ReleaseDataItem)((System.Windows.Controls.TextBlock)(sender)).DataContext;
             itemsToInstall.Add(releaseToInstall);
 
-            if (releaseToInstall.MediaReleaseType == MediaReleaseType.BASE)
+            if (releaseToInstall.MediaReleaseType == ReleaseType.BASE)
             {
                 ReleaseDataItem installedRelease = GetUpdateForSelectedBaseRelease(releaseToInstall.GUID);
                 if (installedRelease != null)

@@ -31,7 +31,7 @@ namespace SyreRen
 
                 //Check if the User is properly authenticated...
 
-                var returnResult = ESDConsumerHelper.GetInstance().GetResponseFromService();
+                dynamic returnResult = ESDConsumerHelper.GetInstance().GetResponseFromService();
                 if (returnResult != null && returnResult.success)
                 {
                     if (returnResult is createAppSessionResponse)
@@ -305,9 +305,9 @@ namespace SyreRen
                 this.SetDMStatusStripText();
                 Logger.WriteToLog("Release information updated. New release available.");
 
-                if (dd != null)
+                if (syncCompletedDiffFoundEvent != null)
                 {
-                    dd();
+                    syncCompletedDiffFoundEvent();
                 }
             }
             else if (diffFound == false)
@@ -316,9 +316,9 @@ namespace SyreRen
                 this.SetDMStatusStripText();
                 Logger.WriteToLog("Release information updated. No new release available.");
 
-                if (de != null)
+                if (syncCompletedDiffNotFoundEvent != null)
                 {
-                    de();
+                    syncCompletedDiffNotFoundEvent();
                 }
             }
         }

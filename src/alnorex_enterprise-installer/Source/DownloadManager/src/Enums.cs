@@ -19,8 +19,7 @@ namespace SyreRen
     public enum InstallationSource
     {
         local,
-        server,
-        http
+        server
     }
 
     /// <summary>
