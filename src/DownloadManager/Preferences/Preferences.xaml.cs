@@ -137,15 +137,16 @@ namespace SyreRen
             get { return PrefInstReleaseList; }
             set { PrefInstReleaseList= value; }
         }
+        private List<IRegisteredTask> registeredTasks;
         public List<IRegisteredTask> tasks
         {
-            get { return tasks; }
-            set { tasks = value; }
+            get { return registeredTasks; }
+            set { registeredTasks = value; }
         }
         public String updateModeVal
         {
             get { return strUpdateMode; }
-            set { strUpdateMode = value; }
+            set { strUpdateMode = value; userUpdatePrefMode = (UpdateMode)Enum.Parse(typeof(UpdateMode), value); }
         }
           public String SCHEDULETYPE
         {
@@ -298,6 +299,7 @@ namespace SyreRen
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
+            this.Hide();
         }
 
 
@@ -867,6 +869,7 @@ namespace SyreRen
                         try
                         {
                             System.IO.Directory.CreateDirectory(selectedPath);
+                            ValidateNewRepository(selectedPath);
                         }
                         catch (Exception except1)
                         {
@@ -1217,6 +1220,9 @@ namespace SyreRen
 
         private void wPreferences_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            // One Preferences window serves the whole run: hide it, it is shown again.
+            e.Cancel = true;
+            this.Dispatcher.BeginInvoke(new Action(this.Hide));
         }
 
         private void txtCachePath_KeyUp_1(object sender, KeyEventArgs e)
