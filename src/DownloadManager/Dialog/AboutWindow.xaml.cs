@@ -1,4 +1,3 @@
-using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
@@ -35,7 +34,7 @@ namespace SyreRen
         {
             // ShowDialog returns once the window is hidden; the next ShowDialog shows it again.
             e.Cancel = true;
-            Dispatcher.BeginInvoke(new Action(Hide));
+            Hide();
         }
     }
 }

@@ -1222,7 +1222,7 @@ namespace SyreRen
         {
             // One Preferences window serves the whole run: hide it, it is shown again.
             e.Cancel = true;
-            this.Dispatcher.BeginInvoke(new Action(this.Hide));
+            this.Hide();
         }
 
         private void txtCachePath_KeyUp_1(object sender, KeyEventArgs e)

@@ -174,9 +174,9 @@ namespace SyreRen
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            // The window is shown again with ViewDownloadProgress: hide it once the closing is over.
+            // The window is shown again with ViewDownloadProgress: hide it.
             e.Cancel = true;
-            Dispatcher.BeginInvoke(new Action(Hide));
+            Hide();
         }
     }
 }
