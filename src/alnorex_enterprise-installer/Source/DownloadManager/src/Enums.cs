@@ -118,8 +118,6 @@ namespace SyreRen
     /// </summary>
     public enum MonitorOptions
     {
-        MONITOR_DEFAULTTONULL = 0,
-        MONITOR_DEFAULTTOPRIMARY = 1,
         MONITOR_DEFAULTTONEAREST = 2
     }
 }
