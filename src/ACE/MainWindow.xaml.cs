@@ -141,7 +141,7 @@ namespace SyreRen
 
                             //Small fix. Due to a mistake in xml, mediapath can have forward slashes. We need to replace them with backward slashes.
                             string mediadownloadpath = localRepositoryPath + Utilities.ReplaceForwardSlashWithBackwardSlash(strMediaPath);
-                            bool bInstallAfterDownload = selRelDataItem.InstallAfterDownload;
+                            bool bInstallAfterDownload = selRelDataItem.InstallAfterDownload || (bStartInstallOnDownloadComplete && !GlobalVariables.bLaunchedInNotificationMode);
                                                       
 
                             //Now, add the MediaInfo object to the List

@@ -201,6 +201,7 @@ namespace SyreRen
             if (this.currentSource == InstallationSource.server && Utilities.IsInternetConnectionAvailable())
             {
                 string strNewDMAvailable = string.Empty;
+                Utilities.SetMainXmlFileObj(mainXmlDocument);
                 if (Utilities.IsDownloadManagerUpdateAvailable(ref strNewDMAvailable))
                 {
                     this.IsEnabled = false;

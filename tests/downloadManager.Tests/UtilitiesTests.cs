@@ -21,6 +21,7 @@ namespace downloadManager.Tests
         {
             GlobalVariables.bSilentInstallation = false;
             GlobalVariables.strSilentIniPath = string.Empty;
+            Utilities.SetMainXmlFileObj(null);
             Directory.Delete(folder, true);
         }
 
@@ -127,6 +128,37 @@ namespace downloadManager.Tests
 
             List<string> parts = Utilities.GetNonEmptyTokensFromString("C://cache/SPB174//BASE/17.40.000/", '/');
             Assert.Equal(new List<string> { "C:", "cache", "SPB174", "BASE", "17.40.000" }, parts);
+        }
+
+        private static XmlDocument DownloadManagerHotfixes(string localMedias, string serverMedias)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml("<root><repository url='C:\\Cache\\' type='local'>" + localMedias + "</repository>" +
+                        "<repository url='" + Constants.DOWNLOAD_SERVER_PATH + "' type='server'>" + serverMedias + "</repository></root>");
+            return doc;
+        }
+
+        private static string Hotfix(string guid, string version, string status)
+        {
+            return "<MEDIA TYPE='HOTFIX'><GUID>" + guid + "</GUID><RELEASE_VERSION>" + version + "</RELEASE_VERSION><MEDIASTATUS>" + status + "</MEDIASTATUS></MEDIA>";
+        }
+
+        [Fact]
+        public void DownloadManagerUpdateIsTheNewestLiveHotfixOfTheDownloadServer()
+        {
+            // The installed version is the assembly's (1.0.0.0) where no uninstall entry is read.
+            string local = Hotfix(Constants.DWM_GUID, "90.0.0", "LIVE");
+            Utilities.SetMainXmlFileObj(DownloadManagerHotfixes(local,
+                Hotfix(Constants.DWM_GUID, "2.0.0", "LIVE") + Hotfix(Constants.DWM_GUID, "3.0.0", "LIVE") +
+                Hotfix(Constants.DWM_GUID, "4.0.0", "EOL") + Hotfix(Constants.GUID_174, "5.0.0", "LIVE")));
+            string version = string.Empty;
+            Assert.True(Utilities.IsDownloadManagerUpdateAvailable(ref version));
+            Assert.Equal("3.0.0", version);
+
+            Utilities.SetMainXmlFileObj(DownloadManagerHotfixes(local, Hotfix(Constants.DWM_GUID, "0.9.0", "LIVE")));
+            version = string.Empty;
+            Assert.False(Utilities.IsDownloadManagerUpdateAvailable(ref version));
+            Assert.Equal(string.Empty, version);
         }
 
         [Fact]

@@ -188,6 +188,27 @@ namespace SyreRen
 
         private void DownloadAllMedias()
         {
+            List<ReleaseDataItem> listOfReleases = new List<ReleaseDataItem>();
+
+            // Create a list of all releases not downloaded yet.
+            foreach (ReleaseDataItem objReleaseData in AllReleaseList)
+            {
+                if (objReleaseData.DownloadStatus != Constants.STATUS_DOWNLOADED)
+                {
+                    listOfReleases.Add(objReleaseData);
+                }
+            }
+
+            if (listOfReleases.Count > 0)
+            {
+                StartMediaDownload(listOfReleases);
+            }
+            else
+            {
+                Logger.WriteToLog("All releases are already downloaded. Download Manager will exit now");
+                Application.Current.Shutdown();
+                Environment.Exit(0);
+            }
         }
 
         private void CheckForAndDownloadUpdates()
@@ -199,7 +220,7 @@ namespace SyreRen
                 if (Preferences.GetInstance().UPDATEMODE == UpdateMode.Download ||
                     Preferences.GetInstance().UPDATEMODE == UpdateMode.DownloadAndInstall)
                 {
-                    HandleDownloadInstallForAvailableUpdates(true);
+                    HandleDownloadInstallForAvailableUpdates(Preferences.GetInstance().UPDATEMODE == UpdateMode.DownloadAndInstall);
                 }
             }
         }
@@ -254,6 +275,7 @@ namespace SyreRen
                     ReleaseDataItem objReleaseData = GetUpdateWithMatchingParameters(eachInstallerToBeDownlaoded.INSTALLERGUID, eachInstallerToBeDownlaoded.SERVERUPDATEVERSION);
                     if (objReleaseData != null)
                     {
+                        objReleaseData.InstallAfterDownload = bInstallAfterDownload;
                         listOfUpdates.Add(objReleaseData);
                         break;
                     }
@@ -261,6 +283,7 @@ namespace SyreRen
             }
 
             // Invoke installer if required
+            bAllUpdatesDownloadCompleted = (listOfUpdates.Count == 0);
             if (listOfUpdates.Count > 0)
             {
                 StartMediaDownload(listOfUpdates);

@@ -63,7 +63,10 @@ namespace SyreRen
                                                        && !media.IsPaused && 
                                                         media.MediaName != resumedMedia.MediaName)).Any();
             if (!_anyOtherMediaRunning)
+            {
+                resumedMedia.isActive = true;
                 ResumeDownload(true, resumedMedia);
+            }
             
             lock (_lockObject)
             {
@@ -177,6 +180,7 @@ namespace SyreRen
                 }
                 else if (media.IsStarted && media.IsResumed)
                 {
+                    media.isActive = true;
                     ResumeDownload(true, media);
                     break;
                 }

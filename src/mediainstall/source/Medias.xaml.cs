@@ -447,7 +447,7 @@ namespace SyreRen
                 IsResumed = true;
                 IsCanceled = false;
                 IsStarted = true;
-                isActive = true;
+                isActive = false;
                 this._resumeMediaDownload(this.IsResumed, this);
                 btnPauseStart.Content = this.FindResource("Pause");
             }
