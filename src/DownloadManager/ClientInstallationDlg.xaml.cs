@@ -239,6 +239,11 @@ namespace SyreRen
             {
                 GlobalVariables.bAllowFirewall = false;
             }
+
+            if (!GlobalVariables.bIsSilentIniCreated)
+            {
+                Utilities.CreateSilentINIFile();
+            }
             return true;
         }
 

@@ -11,6 +11,7 @@ namespace downloadManager.Tests
     public class UtilitiesTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "dm-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly string appData = Environment.GetEnvironmentVariable("APPDATA");
 
         public UtilitiesTests()
         {
@@ -22,6 +23,8 @@ namespace downloadManager.Tests
             GlobalVariables.bSilentInstallation = false;
             GlobalVariables.strSilentIniPath = string.Empty;
             Utilities.SetMainXmlFileObj(null);
+            GlobalVariables.SelectedProducts = null;
+            Environment.SetEnvironmentVariable("APPDATA", appData);
             Directory.Delete(folder, true);
         }
 
@@ -52,6 +55,31 @@ namespace downloadManager.Tests
             Assert.Equal(string.Empty, Utilities.ReadSilentIniFilePart("State", "OnMaintenance", ini));
             Assert.Equal(string.Empty, Utilities.ReadSilentIniFilePart("State", "TargetDir", Path.Combine(folder, "missing.ini")));
             Assert.Single(Array.FindAll(File.ReadAllLines(ini), l => l == "[State]"));
+        }
+
+        [Fact]
+        public void SilentIniProductsAreTheLastSelectionAndTheUsersOwnIniIsNotRewritten()
+        {
+            // The generated ini: a second, smaller selection leaves none of the first behind.
+            Environment.SetEnvironmentVariable("APPDATA", folder);
+            string generated = Utilities.GetSilentIniPath();
+            GlobalVariables.SelectedProducts = new Dictionary<string, bool> { { "Allegro Products", true }, { "OrCAD Products", true } };
+            Utilities.UpdateProductsInSilentINIFile();
+            Utilities.UpdateSilentINIFile("State", "ALLUSERS", "YES");
+            GlobalVariables.SelectedProducts = new Dictionary<string, bool> { { "OrCAD Products", true } };
+            Utilities.UpdateProductsInSilentINIFile();
+
+            Assert.Equal("OrCAD Products", Utilities.ReadSilentIniFilePart("Products", "Product1", generated));
+            Assert.Equal(string.Empty, Utilities.ReadSilentIniFilePart("Products", "Product2", generated));
+            Assert.Equal("YES", Utilities.ReadSilentIniFilePart("State", "ALLUSERS", generated));
+
+            // A silent installation reads the user's own ini and writes nothing into it.
+            GlobalVariables.bSilentInstallation = true;
+            GlobalVariables.strSilentIniPath = WriteFile("user.ini", "[State]\nHOME=D:\\home\nCONFIGURE_FIREWALL=Y\n[Products]\nProduct1=Allegro Products\n");
+            string userIni = File.ReadAllText(GlobalVariables.strSilentIniPath);
+            Utilities.CreateSilentIniFileForClientInstall(SPB174MaintenanceMode.Modify);
+            Utilities.CreateSilentINIFile();
+            Assert.Equal(userIni, File.ReadAllText(GlobalVariables.strSilentIniPath));
         }
 
         [Fact]

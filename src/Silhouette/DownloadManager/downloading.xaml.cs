@@ -59,6 +59,11 @@ namespace SyreRen
             DownloadManager.Instance.OnDownloadCompleted += OnDownloadCompleted;
             DownloadManager.Instance.OnProgressUpdate += (UpdateDownloadProgress);
             DownloadManager.Instance.ExceptionOccured += OnExceptionOccured;
+            this.Closed += (sender, e) =>
+            {
+                DownloadManager.Instance.OnDownloadCompleted -= OnDownloadCompleted;
+                DownloadManager.Instance.ExceptionOccured -= OnExceptionOccured;
+            };
             onMediaDownloaded += LaunchInstallerToInstall;
 
             Utilities.InitializeProductGraphicsImage();

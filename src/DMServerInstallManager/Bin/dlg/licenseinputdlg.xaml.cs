@@ -36,6 +36,11 @@ namespace SyreRen
 
             DownloadManager.Instance.OnDownloadCompleted += OnLMDownloadCompleted;
             DownloadManager.Instance.ExceptionOccured += OnExceptionOccured;
+            this.Closed += (sender, e) =>
+            {
+                DownloadManager.Instance.OnDownloadCompleted -= OnLMDownloadCompleted;
+                DownloadManager.Instance.ExceptionOccured -= OnExceptionOccured;
+            };
             onMediaDownloaded += LaunchLMInstallerToInstall;
             if (GlobalVariables.strLicenseFilepath != string.Empty)
             {

@@ -107,11 +107,11 @@ namespace SyreRen
                                 Logger.WriteToLog("Silent Ini Path = " + strArray[1].Trim(new char[] { '\"' }));
                                 GlobalVariables.strSilentIniPath = strArray[1].Trim(new char[] { '\"' });
                             }
-                            else if (strArray[0].Equals("-!Quiet", StringComparison.InvariantCultureIgnoreCase)) //take the right part
+                            else if (strArray[1].Equals("!Quiet", StringComparison.InvariantCultureIgnoreCase)) //take the right part
                             {
                                 //-!Quiet="D:\SPB_Data\silent.ini" 
-                                Logger.WriteToLog("Silent Ini Path = " + strArray[1].Trim(new char[] { '\"' }));
-                                GlobalVariables.strSilentIniPath = strArray[1].Trim(new char[] { '\"' });
+                                Logger.WriteToLog("Silent Ini Path = " + strArray[2].Trim(new char[] { '\"' }));
+                                GlobalVariables.strSilentIniPath = strArray[2].Trim(new char[] { '\"' });
                             }
 
                             if (strArray.ToString().Length >= 2)

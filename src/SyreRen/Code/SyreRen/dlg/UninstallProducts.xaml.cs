@@ -25,7 +25,6 @@ namespace SyreRen
         {
             InitializeComponent();
 
-            GlobalVariables.bUninstallationMode = true;
             TitleText.Text = GlobalVariables.bIsRollBack ? Constants.ROLLBACK_DLG_TITLE : Constants.UNINSTALLING_DLG_TITLE;
             ReleaseText.Text = Constants.RELEASE_TITLE;
             this.Title = Constants.WINDOW_TITLE;
@@ -132,7 +131,6 @@ namespace SyreRen
         private void UninstallationCompleted(int exitCode)
         {
             PreparingContentTimer.Stop();
-            GlobalVariables.bUninstallationMode = false;
             if (!GlobalVariables.bSilentInstallation)
             {
                 string strResult = exitCode == 0
