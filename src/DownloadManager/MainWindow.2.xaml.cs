@@ -45,7 +45,7 @@ namespace SyreRen
 
             if (disableInternetModeKeyValue == "1")
             {
-                this.currentSource = SyreRen.InstallationSource.local;
+                this.currentSource = SyreRen.InstallationSource.server;
                 this.FlipSource();
                 this.ChangeMode.IsEnabled = false;
             }

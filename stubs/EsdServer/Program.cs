@@ -45,7 +45,7 @@ return 0;
 class EsdServer
 {
     // Session tokens of createAppSession, and the file tokens of getURLEncryption with their expiry.
-    private readonly ConcurrentDictionary<string, string> sessions = new ConcurrentDictionary<string, string>();
+    private readonly ConcurrentDictionary<string, bool> sessions = new ConcurrentDictionary<string, bool>();
     private readonly ConcurrentDictionary<string, DateTime> fileTokens = new ConcurrentDictionary<string, DateTime>();
     private readonly int port;
     private readonly string dataFolder;
@@ -157,10 +157,7 @@ class EsdServer
                 answer = GetURLEncryption(wrapper, ns, context.Request.Url);
                 break;
             default:
-                answer = new XElement(ns + (wrapper.Name.LocalName.TrimEnd('q') + "s"),
-                    new XElement("success", "false"), new XElement("errCode", "404"),
-                    new XElement("message", "operation not served by the stand-in"));
-                break;
+                throw new NotSupportedException("operation not served by the stand-in: " + wrapper.Name.LocalName);
         }
         XDocument envelope = new XDocument(new XElement(soap + "Envelope",
             new XAttribute(XNamespace.Xmlns + "s", soap.NamespaceName),
@@ -180,7 +177,7 @@ class EsdServer
         if (accounts.TryGetValue(loginId, out password) && password == Child(wrapper, "password"))
         {
             string token = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
-            sessions[token] = loginId;
+            sessions[token] = true;
             return new XElement(ns + "createAppSessionRes",
                 new XElement("success", "true"), new XElement("errCode", "0"),
                 new XElement("message", "session created"), new XElement("authenticationToken", token));
@@ -217,8 +214,7 @@ class EsdServer
                 new XElement("timeToLive", timeToLive.ToString()),
                 new XElement("encrpytedUrl", encryptedUrl),
                 new XElement("message", string.Empty),
-                new XElement("errCode", "0"),
-                urlInfo.Elements().Where(e => e.Name.LocalName == "paramList").Select(e => new XElement("paramList", e.Elements().Select(p => new XElement(p.Name.LocalName, p.Value))))));
+                new XElement("errCode", "0")));
         }
         return answer;
     }

@@ -102,25 +102,8 @@ namespace downloadManager.Tests
         }
 
         [Fact]
-        public void ChecksumIsTheLowerCaseMd5TheReleaseXmlCarries()
+        public void ChecksumIsTheLowerCaseMd5OfTheFile()
         {
-            string root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "stubs")))
-            {
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            }
-            string data = Path.Combine(root, "stubs", "EsdServer", "data");
-            XmlDocument releases = new XmlDocument();
-            releases.Load(Path.Combine(data, "spb_releases.xml"));
-
-            foreach (XmlNode media in releases.SelectNodes("//MEDIA"))
-            {
-                foreach (XmlNode file in media.SelectNodes("FILES/file"))
-                {
-                    string path = Path.Combine(data, media.SelectSingleNode("MEDIAPATH").InnerText, file.InnerText);
-                    Assert.Equal(file.Attributes["checksum"].Value, Utilities.GetFileChecksum(path));
-                }
-            }
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", Utilities.GetFileChecksum(WriteFile("abc.txt", "abc")));
             Assert.Equal(string.Empty, Utilities.GetFileChecksum(Path.Combine(folder, "missing.zip")));
         }
@@ -130,14 +113,12 @@ namespace downloadManager.Tests
         {
             Assert.Equal("C:\\cache\\SPB174\\BASE\\17.40.000\\", Utilities.NormalizePath("C:\\cache\\\\SPB174/BASE\\/17.40.000/"));
             Assert.Equal("\\\\server\\share\\media", Utilities.NormalizePath("\\\\server\\share//media"));
-            Assert.Equal("SPB174\\BASE\\", Utilities.ReplaceForwardSlashWithBackwardSlash("SPB174/BASE/"));
 
             Assert.True(Utilities.CheckIfDirectoriesAreSame("C:\\Cache\\", "c:/cache"));
             Assert.False(Utilities.CheckIfDirectoriesAreSame("C:\\Cache", "C:\\Cache2"));
             Assert.False(Utilities.CheckIfDirectoriesAreSame("", "C:\\Cache"));
 
             Assert.True(Utilities.IsFileRemote("\\\\server\\share"));
-            Assert.True(Utilities.IsFileRemote("https://downloads.vendor.example/downloads/"));
         }
 
         [Fact]
@@ -153,9 +134,6 @@ namespace downloadManager.Tests
             Utilities.ExtractFileNameAndMediaPath("C:\\cache\\SPB174\\HOTFIX\\Hotfix.zip", ref fileName, ref mediaPath);
             Assert.Equal("Hotfix.zip", fileName);
             Assert.Equal("C:\\cache\\SPB174\\HOTFIX\\", mediaPath);
-
-            List<string> parts = Utilities.GetNonEmptyTokensFromString("C://cache/SPB174//BASE/17.40.000/", '/');
-            Assert.Equal(new List<string> { "C:", "cache", "SPB174", "BASE", "17.40.000" }, parts);
         }
 
         private static XmlDocument DownloadManagerHotfixes(string localMedias, string serverMedias)

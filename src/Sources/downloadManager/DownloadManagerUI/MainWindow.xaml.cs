@@ -105,6 +105,7 @@ namespace SyreRen
         public MainWindow()
         {
             InitializeComponent();
+            AttachEventHandlers();
             string value = downloadManager.Properties.Settings.Default.MainWindowPlacement;
             nint hwnd = new WindowInteropHelper(this).Handle;
             WindowPlacement.SetPlacement(hwnd, value);
