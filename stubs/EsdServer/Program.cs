@@ -69,7 +69,7 @@ class EsdServer
         Console.WriteLine("EsdServer on http://127.0.0.1:" + port + "/ serving " + dataFolder);
         while (true)
         {
-            HttpListenerContext context = listener.GetContext();
+            HttpListenerContext context = listener.GetContextAsync().Result;
             Task.Run(() => Handle(context));
         }
     }
