@@ -398,12 +398,12 @@ namespace SyreRen
                         return 1;
                 }
             }
-            catch (FormatException e)
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException)
             {
                 Logger.WriteToLog("VersionComparer: " + e.Message);
                 if (first != null && second != null)
                 {
-                    return first.Version.CompareTo(second.Version);
+                    return string.Compare(first.Version, second.Version);
                 }
                 else
                 {
@@ -440,14 +440,14 @@ namespace SyreRen
                     return 0;
                 }
             }
-            catch (FormatException e)
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is OverflowException)
             {
                 Logger.WriteToLog("VersionComparerDesc: " + e.Message);
-                if (first.Version.CompareTo(second.Version) > 0)
+                if (string.Compare(first.Version, second.Version) > 0)
                 {
                     return -1;
                 }
-                else if (first.Version.CompareTo(second.Version) < 0)
+                else if (string.Compare(first.Version, second.Version) < 0)
                 {
                     return 1;
                 }

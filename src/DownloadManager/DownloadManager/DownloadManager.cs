@@ -504,11 +504,16 @@ namespace SyreRen
                             break;
                         }
                     }
+                    foreach (System.Diagnostics.Process pp in processName)
+                    {
+                        pp.Dispose();
+                    }
                 }
                 catch (Exception ex)
                 {
                     Logger.WriteToLog(ex.Message);
                 }
+                currentProcess.Dispose();
             }
 
             Logger.WriteToLog("installation completed");
@@ -591,6 +596,7 @@ namespace SyreRen
                 if (xmlStream != null)
                 {
                     objXmlDoc.Load(xmlStream);
+                    xmlStream.Close();
                 }
 
                 string mediaPathXpath = "//MEDIA[@TYPE='" + relativeMediaRepo + "']" + "[PRODUCT = '" + objDataItem.PackageName + "']" + "[RELEASE_VERSION = '" + objDataItem.Version + "']" +

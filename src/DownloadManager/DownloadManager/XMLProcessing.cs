@@ -225,7 +225,7 @@ namespace SyreRen
 
           try
           {
-            mainXmlDoc.SelectSingleNode("//repository[@url='" + localRepositoryPath + "']//PRODUCT[@name='" + productName + "']//DownloadStatus").Value = status;
+            mainXmlDoc.SelectSingleNode("//repository[@url='" + localRepositoryPath + "']//PRODUCT[@name='" + productName + "']//DownloadStatus").InnerText = status;
           }
           catch (Exception exceptionObj)
           {
@@ -271,17 +271,17 @@ namespace SyreRen
             if (null == displayNameAttribute)
             {
                 displayNameAttribute = mainXmlDoc.CreateAttribute("DisplayName");
-                displayNameAttribute.Value = displayName;
                 productNode.Attributes.Append(displayNameAttribute);
             }
+            displayNameAttribute.Value = displayName;
 
             XmlAttribute displayVersionAttribute = productNode.Attributes["DisplayVersion"];
             if (null == displayVersionAttribute)
             {
                 displayVersionAttribute = mainXmlDoc.CreateAttribute("DisplayVersion");
-                displayVersionAttribute.Value = displayVersion;
                 productNode.Attributes.Append(displayVersionAttribute);
             }
+            displayVersionAttribute.Value = displayVersion;
         }
 
         /// <summary>
