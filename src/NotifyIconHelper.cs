@@ -194,6 +194,7 @@ namespace SyreRen
             XmlDocument objReleaseXmlDocAtServer = new XmlDocument();
             System.Xml.XmlTextReader objTextReader = XMLProcessing.GetXMLData(Constants.DOWNLOAD_SERVER_PATH + @"//" + Constants.PRODUCTS_INFO_FILE_NAME, GlobalVariables.Username, GlobalVariables.Password);
             objReleaseXmlDocAtServer.Load(objTextReader);
+            objTextReader.Close();
 
             GetUpdateInformationForConfiguredReleases(objReleaseXmlDocAtServer, argMainXmlDoc);
             objNotifyIcon.BalloonTipTitle = string.Empty;
@@ -241,6 +242,7 @@ namespace SyreRen
         {
             updateDownloadList.Clear();
             strNotificationMessage = string.Empty;
+            iCountUpdateRel = 0;
             RegistryKey objParentReg = Registry.CurrentUser.OpenSubKey(Constants.DWM_NOTIFY_KEY);
             if (objParentReg == null)
                 objParentReg = Registry.LocalMachine.OpenSubKey(Constants.DWM_NOTIFY_KEY);
@@ -360,6 +362,7 @@ namespace SyreRen
                         Logger.WriteToLog("Update not configured for product " + strProductGuid);
                     }
                 }
+                objParentReg.Close();
             }
             else
             {

@@ -178,6 +178,11 @@ namespace downloadManager.Tests
             GlobalVariables.strAutomationParameters = "/AUTOUPDATE/GUID={E45FE019-6C06-4FB1-A541-DCF1A88C812F}";
             index = GlobalVariables.strAutomationParameters.IndexOf('=');
             Assert.Equal(Constants.DWM_GUID, Utilities.GetTextBetweenQuotes(index));
+
+            // A later argument's quotes are not this argument's value.
+            GlobalVariables.strAutomationParameters = "/AUTOUPDATE/GUID={E45FE019-6C06-4FB1-A541-DCF1A88C812F}/LOG=\"C:\\dm.log\"";
+            index = GlobalVariables.strAutomationParameters.IndexOf('=');
+            Assert.Equal(Constants.DWM_GUID, Utilities.GetTextBetweenQuotes(index));
         }
 
         [Fact]

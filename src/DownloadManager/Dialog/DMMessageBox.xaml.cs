@@ -43,6 +43,7 @@ namespace SyreRen
                 {
                     SetWrapperButtonsStyle();
                 }
+                DMMsgBoxResult = MessageBoxResult.None;
                 DMMsgBox.ShowDialog();
             }));
             return DMMsgBoxResult;
@@ -149,7 +150,7 @@ namespace SyreRen
             }
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                DMMsgBox.Close();
+                Close();
             }));
             DMMsgBox = null;
         }

@@ -38,6 +38,7 @@ namespace SyreRen
             {
                 SetWrapperButtonsStyle();
             }
+            DMMsgBoxResult = MessageBoxResult.None;
             DMMsgBox.ShowDialog();
             return DMMsgBoxResult;
         }
@@ -141,9 +142,9 @@ namespace SyreRen
             {
                 DMMsgBoxResult = MessageBoxResult.None;
             }
-            if(DMMsgBox != null)
+            Close();
+            if(DMMsgBox == this)
             {
-                DMMsgBox.Close();
                 DMMsgBox = null;
             }            
         }

@@ -144,7 +144,15 @@ namespace DownloadManager
                     break;
                 case BFFM_VALIDATEFAILEDW:
                     // The edit box holds a folder that does not exist: it is the selection, the caller creates it.
-                    SelectedPath = Path.GetFullPath(Marshal.PtrToStringUni(lParam));
+                    // A name that can not be a path keeps the dialog open.
+                    try
+                    {
+                        SelectedPath = Path.GetFullPath(Marshal.PtrToStringUni(lParam));
+                    }
+                    catch (Exception)
+                    {
+                        return 1;
+                    }
                     return 0;
             }
             return 0;

@@ -398,7 +398,7 @@ namespace SyreRen
 
                             string batFilePath = Path.Combine(sSpecialFolderPath, "Taskedit.bat");
 
-                            string strCmdParameters = "/c " + batFilePath + " " + sUserName;
+                            string strCmdParameters = "/c \"\"" + batFilePath + "\" \"" + sUserName + "\"\"";
 
                             if (Utilities.IsUserAdministratorOnMachine())
                             {
@@ -439,6 +439,7 @@ namespace SyreRen
             {
                 Logger.WriteToLog("An error occured : " + ex.Message);
                 Logger.WriteToLog("Details of error are : " + ex.StackTrace);
+                DMMessageBox.Show("An error occured while saving preferences\n" + ex.Message, Constants.MESSAGEBOX_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Error, true);
             }
         }
 
@@ -477,6 +478,7 @@ namespace SyreRen
                         p1.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                         p1.Start();
                         p1.WaitForExit();
+                        p1.Dispose();
 
                         Logger.WriteToLog("Task Exported");
                         if (File.Exists(localTaskFilePath1))
@@ -550,6 +552,7 @@ namespace SyreRen
                         p1.Start();
                         p1.WaitForExit();
                         string output = p1.StandardOutput.ReadToEnd();
+                        p1.Dispose();
                         List<String> taskOutput = new List<String>();
                         string[] strLines = output.Split(new string[] { "\r\n" }, StringSplitOptions.None);
                         Dictionary<String, String> taskDictionary = new Dictionary<String, String>();
@@ -663,7 +666,7 @@ namespace SyreRen
             try
             {
                 string time24 = argTime.ToString("HH:mm:ss tt", System.Globalization.CultureInfo.CurrentCulture);
-                string argTimeStr = argTime.ToString("hh:mm:ss tt", System.Globalization.CultureInfo.CurrentCulture);
+                string argTimeStr = argTime.ToString("hh':'mm':'ss tt", System.Globalization.CultureInfo.CurrentCulture);
                 Logger.WriteToLog("Formatted time settings are : " + argTimeStr);
 
                 int firstIndex = argTimeStr.IndexOf(':');
@@ -2066,7 +2069,21 @@ namespace SyreRen
             }
             else
             {
-                dwmNotifyKey = Registry.LocalMachine.OpenSubKey(Constants.DWM_NOTIFY_KEY, true);
+                try
+                {
+                    dwmNotifyKey = Registry.LocalMachine.OpenSubKey(Constants.DWM_NOTIFY_KEY, true);
+                }
+                catch (System.Security.SecurityException)
+                {
+                    // A standard user can not write the machine's key: its values are copied to the user's key, as the preferences are.
+                    RegistryKey localMachine = Registry.LocalMachine.OpenSubKey(Constants.DWM_NOTIFY_KEY, false);
+                    dwmNotifyKey = Registry.CurrentUser.CreateSubKey(Constants.DWM_NOTIFY_KEY);
+                    foreach (String strName in localMachine.GetValueNames())
+                    {
+                        dwmNotifyKey.SetValue(strName, localMachine.GetValue(strName), localMachine.GetValueKind(strName));
+                    }
+                    localMachine.Close();
+                }
 
                 if (dwmNotifyKey != null)
                 {
@@ -2159,7 +2176,7 @@ namespace SyreRen
                 strPackage = strPackage + " (" + dataItem.Version + ")";
 
 
-                if ((productName.ToLower()).IndexOf(strPackage.ToLower()) >= 0)
+                if ((productName.ToLower()).Equals(strPackage.ToLower()))
                 {
                     sGUID = dataItem.GUID;
                     break;
@@ -2177,6 +2194,7 @@ namespace SyreRen
             if (openlmregKey != null)
             {
                 updatePolicyValue = openlmregKey.GetValue("DisableUpdateCheck", "").ToString();
+                openlmregKey.Close();
             }
             else
             {
@@ -2184,6 +2202,7 @@ namespace SyreRen
                 if (opencmregKey != null)
                 {
                     updatePolicyValue = opencmregKey.GetValue("DisableUpdateCheck", "").ToString();
+                    opencmregKey.Close();
                 }
             }
             if (updatePolicyValue == "1")

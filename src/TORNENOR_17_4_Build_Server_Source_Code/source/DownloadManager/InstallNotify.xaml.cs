@@ -65,6 +65,7 @@ namespace downloadManager
         private void PostponeBtnClicked(object sender, RoutedEventArgs e)
         {
             bPostponeBtnClicked = true;
+            dispatcherTimer.Stop();
 
             this.Close();
         }
@@ -73,6 +74,7 @@ namespace downloadManager
         {
 
             bInstallNowBtnClicked = true;
+            dispatcherTimer.Stop();
 
             this.Close();
         }
