@@ -93,12 +93,12 @@ namespace SyreRen
             }
             set
             {
-                if (isExceptionOccured)
+                if (isExceptionOccured != value)
                 {
                     isExceptionOccured = value;
                     foreach (FileDownloader fileDownLoad in fileDownloaders)
                     {
-                        fileDownLoad.IsExceptionOccured = true;
+                        fileDownLoad.IsExceptionOccured = value;
                     }
                 }
             }
@@ -133,24 +133,27 @@ namespace SyreRen
             //check whether any threads are there to start a download
             if (threadsCount != 0)
             {
-                for (int ii = 0; ii < threads.Count; ii++)
+                lock (_lockObject)
                 {
-                    Thread childthread = threads[ii];
-                    if (childthread.ThreadState == ThreadState.Unstarted)
+                    for (int ii = 0; ii < threads.Count; ii++)
                     {
-                        lock (_lockObject)
+                        Thread childthread = threads[ii];
+                        if (childthread.ThreadState == ThreadState.Unstarted)
                         {
-                            childthread.Start();
-                            _activeDownloadCount++;
+                            lock (_lockObject)
+                            {
+                                childthread.Start();
+                                _activeDownloadCount++;
+                            }
                         }
-                    }
 
-                    if (_activeDownloadCount == NumberOfParallelDownloaders)
-                    {
-                        return;
-                    }
+                        if (_activeDownloadCount == NumberOfParallelDownloaders)
+                        {
+                            return;
+                        }
 
-                    i++;
+                        i++;
+                    }
                 }
             }
         }
@@ -178,6 +181,7 @@ namespace SyreRen
 
             }
             fileDownloaders.AddRange(fileDownloader);
+            notStartedOrInterruptedDownloads = fileDownloaders.Count;
         }
 
         private void ClearThreadWithExceptionAndReduceActiveDownloadCount(Thread argThread)
@@ -185,7 +189,7 @@ namespace SyreRen
             isExceptionOccured = true;
             
 
-            lock (_lockObject1)
+            lock (_lockObject)
             {
                 _activeDownloadCount--;
                 RemoveFromInternalPool(argThread);
@@ -195,7 +199,7 @@ namespace SyreRen
         }
         private void FileDownloadController_DownloadCanceled()
         {
-            lock (_lockObject1)
+            lock (_lockObject)
             {
                 threads.Clear();
 
@@ -209,23 +213,28 @@ namespace SyreRen
         /// <param name="errorStatusCode">The errorStatusCode<see cref="HttpStatusCode"/></param>
         private void OnStopAllDownloads(Thread thread, string errorMessage, HttpStatusCode errorStatusCode)
         {
-            lock (_lockObject1)
+            lock (_lockObject)
             {
                 _activeDownloadCount--;
                 int thrIndex = threads.IndexOf(thread);
                 if (thrIndex >= 0)
                 {
                     threads.Remove(thread);
-                    ThreadStart threadstart = new ThreadStart(fileDownloaders[thrIndex].StartDownload);
+                    FileDownloader stoppedDownloader = fileDownloaders.Find(eachDownloader => eachDownloader.URLANDCHECKSUM.FILEURL == thread.Name);
+                    ThreadStart threadstart = new ThreadStart(stoppedDownloader.StartDownload);
                     thread = new Thread(threadstart);
+                    thread.Name = stoppedDownloader.URLANDCHECKSUM.FILEURL;
                     threads.Insert(thrIndex, thread);
-                    fileDownloaders[thrIndex].IsExceptionOccured = false; 
+                    stoppedDownloader.IsExceptionOccured = false; 
                     isExceptionOccured = true;
-                    var HandlerList = ExceptionOccured.GetInvocationList();
-                    foreach (var handler in HandlerList)
+                    if (ExceptionOccured != null)
                     {
-                        var handlerExceptionOccured = (ExceptionOccured)handler;
-                        handlerExceptionOccured.BeginInvoke(notStartedOrInterruptedDownloads, errorMessage, errorStatusCode, null, null);
+                        var HandlerList = ExceptionOccured.GetInvocationList();
+                        foreach (var handler in HandlerList)
+                        {
+                            var handlerExceptionOccured = (ExceptionOccured)handler;
+                            handlerExceptionOccured.BeginInvoke(notStartedOrInterruptedDownloads, errorMessage, errorStatusCode, null, null);
+                        }
                     }
                 }
             }
@@ -256,7 +265,7 @@ namespace SyreRen
 
             RemoveFromInternalPool(thread);
 
-            if (threads.Count == 0 && isExceptionOccured)
+            if (threads.Count == 0 && isExceptionOccured && MediaDownloadCompletedWithExceptions != null)
             {
                 MediaDownloadCompletedWithExceptions(media);
                 return;

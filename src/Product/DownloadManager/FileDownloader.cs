@@ -10,7 +10,7 @@ namespace SyreRen
     /// </summary>
     public class FileDownloader
     {
-        AutoResetEvent waitRun_m = new AutoResetEvent(true);
+        AutoResetEvent waitRun_m = new AutoResetEvent(false);
 
         /// <summary>
         /// Defines the urlAndChecksum
@@ -485,7 +485,7 @@ namespace SyreRen
             }
             set
             {
-                isExceptionOccured = false;                
+                isExceptionOccured = value;                
             }
         }
 

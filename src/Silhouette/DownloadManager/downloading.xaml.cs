@@ -62,6 +62,7 @@ namespace SyreRen
             this.Closed += (sender, e) =>
             {
                 DownloadManager.Instance.OnDownloadCompleted -= OnDownloadCompleted;
+                DownloadManager.Instance.OnProgressUpdate -= (UpdateDownloadProgress);
                 DownloadManager.Instance.ExceptionOccured -= OnExceptionOccured;
             };
             onMediaDownloaded += LaunchInstallerToInstall;
@@ -252,6 +253,7 @@ namespace SyreRen
                     {
                         reader.XmlResolver = null;
                         doc.Load(reader);
+                        reader.Close();
                     }
 
                     Preferences.GetInstance().ReadPreferencesFromRegistry(false);

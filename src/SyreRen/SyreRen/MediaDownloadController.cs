@@ -52,12 +52,18 @@ namespace SyreRen
         {
             get
             {
-                return (mediasTobeDownloaded.Where(media => media.isActive)).Any<Media>();
+                lock (_lockObject)
+                {
+                    return (mediasTobeDownloaded.Where(media => media.isActive)).Any<Media>();
+                }
             }
         }
         private void media_OnResumeMediaDownload(bool isResumed, Media resumedMedia)
         {
-            pausedMedias.Remove(resumedMedia);
+            lock (_lockObject)
+            {
+                pausedMedias.Remove(resumedMedia);
+            }
             bool _anyOtherMediaRunning = (mediasTobeDownloaded.Where
                                             (media => media.IsStarted && !media.IsCanceled
                                                        && !media.IsPaused && 
@@ -122,13 +128,16 @@ namespace SyreRen
         }
         private void media_OnCancelMediaDownload(Media canceledMedia)
         {
-            if (pausedMedias.Contains(canceledMedia))
+            lock (_lockObject)
             {
-                pausedMedias.Remove(canceledMedia);
-            }
-            else
-            {
-                mediasTobeDownloaded.Remove(canceledMedia);
+                if (pausedMedias.Contains(canceledMedia))
+                {
+                    pausedMedias.Remove(canceledMedia);
+                }
+                else
+                {
+                    mediasTobeDownloaded.Remove(canceledMedia);
+                }
             }
             StartDownload();
         }
@@ -159,9 +168,11 @@ namespace SyreRen
             if (IsAnyMediaGettingDownloaded)
                 return;
             int counts = 0;
+            List<Media> medias;
             lock (_lockObject)
             {
                 counts = mediasTobeDownloaded.Count;
+                medias = new List<Media>(mediasTobeDownloaded);
             }
 
             if (counts == 0 && this.AllMediaDownloadCompleted != null && !IsAnyMediaGettingDownloaded && !IsAnyMediaPaused)
@@ -169,9 +180,9 @@ namespace SyreRen
                 AllMediaDownloadCompleted();
             }
 
-            for (int i = 0; i < mediasTobeDownloaded.Count; i++)
+            for (int i = 0; i < medias.Count; i++)
             {
-                Media media = mediasTobeDownloaded[i];
+                Media media = medias[i];
 
                 if (!media.IsStarted)
                 {

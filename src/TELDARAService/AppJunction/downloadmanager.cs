@@ -92,6 +92,10 @@ namespace SyreRen
         public downloadManager.ESDRegService.createAppSessionResponse CheckForAuthentication(string argUsername, string argPassword)
         {
             int nCounter = Constants.ZERO;
+            if (objServiceAPI != null)
+            {
+                ((System.ServiceModel.ICommunicationObject)objServiceAPI).Abort();
+            }
             objServiceAPI = null;
             objSessionResponse = null;
             objSessionRequest = null;
@@ -224,6 +228,10 @@ namespace SyreRen
         public downloadManager.ESDBackupService.createAppSessionResponse CheckForAuthentication(string argUsername, string argPassword)
         {
             int nCounter = Constants.ZERO;
+            if (objServiceAPI != null)
+            {
+                ((System.ServiceModel.ICommunicationObject)objServiceAPI).Abort();
+            }
             objServiceAPI = null;
             objSessionResponse = null;
             objSessionRequest = null;

@@ -369,7 +369,10 @@ namespace SyreRen
                         n++;
                     }
                     else
-                        n = 0;
+                    {
+                        dEstimatedTimeAry[0] = estimateTotalTime.TotalSeconds;
+                        n = 1;
+                    }
 
                 int count = 0;
                 for (int i = 0; i < 4; i++)
