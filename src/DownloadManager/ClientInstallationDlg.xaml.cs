@@ -61,7 +61,7 @@ namespace SyreRen
         private void BrowseServerInstallationFolderClick(object sender, RoutedEventArgs e)
         {
             Logger.WriteToLog("opening BrowseServerInstallationFolderClick");            
-            System.Windows.Forms.FolderBrowserDialog browserDlg = new System.Windows.Forms.FolderBrowserDialog();
+            using System.Windows.Forms.FolderBrowserDialog browserDlg = new System.Windows.Forms.FolderBrowserDialog();
             browserDlg.SelectedPath = ServerInstallationDirPath.Text;           
             System.Windows.Forms.DialogResult result = browserDlg.ShowDialog();
 
@@ -73,6 +73,7 @@ namespace SyreRen
                         ServerInstallationDirPath.Text = rootPath;                       
                         ServerInstallationDirPath.ToolTip = rootPath;
                         Logger.WriteToLog("Server Installation folder changed to " + ServerInstallationDirPath.Text);
+                        EnableDisableNextInstallBtn();
                         return;
                     }
             }
@@ -154,7 +155,7 @@ namespace SyreRen
         private void BrowseHomeFolderClick(object sender, RoutedEventArgs e)
         {
             Logger.WriteToLog("opening BrowseHomeFolder");
-            System.Windows.Forms.FolderBrowserDialog browserDlg = new System.Windows.Forms.FolderBrowserDialog();
+            using System.Windows.Forms.FolderBrowserDialog browserDlg = new System.Windows.Forms.FolderBrowserDialog();
             string strHomeDirEnvValue = Environment.GetEnvironmentVariable("HOME");
 
             if (strHomeDirEnvValue != null && HomeDirPath.Text == strHomeDirEnvValue)
@@ -172,6 +173,7 @@ namespace SyreRen
                         HomeDirPath.Text = rootPath;
                         HomeDirPath.ToolTip = rootPath;
                         Logger.WriteToLog("Home folder changed to " + HomeDirPath.Text);
+                        EnableDisableNextInstallBtn();
                         return;
                     }
             }

@@ -454,11 +454,11 @@ namespace SyreRen
                 if (GlobalVariables.bIsISRBackup)
                 {
                     if (GlobalVariables.NumberOfFilesForBackup > 0)
-                        dPercentage = ((GlobalVariables.NumberOfFilesSaved / GlobalVariables.NumberOfFilesForBackup) * 70d);
+                        dPercentage = (((double)GlobalVariables.NumberOfFilesSaved / GlobalVariables.NumberOfFilesForBackup) * 70d);
                     else
                         dPercentage = 0;
 
-                    pbStatus.Value += dPercentage;
+                    pbStatus.Value = dPercentage;
 
                     if ((GlobalVariables.bSilentInstallation) || (GlobalVariables.bSilentQRQNInstallation))
                     {
@@ -566,7 +566,7 @@ namespace SyreRen
                                 false);
                         }
                     }));
-                Environment.Exit((int)Constants.ExitCode.ExitSuccess);
+                Environment.Exit((int)Constants.ExitCode.ExitError);
                 Application.Current.Shutdown();
             }
 
@@ -651,7 +651,7 @@ namespace SyreRen
                                 false);
                         }
                     }));
-                Environment.Exit((int)Constants.ExitCode.ExitSuccess);
+                Environment.Exit((int)Constants.ExitCode.ExitError);
                 Application.Current.Shutdown();
             }
 
@@ -877,9 +877,9 @@ namespace SyreRen
             {
                 return;
             }
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher
+            using ManagementObjectSearcher searcher = new ManagementObjectSearcher
                     ("Select * From Win32_Process Where ParentProcessID=" + pid);
-            ManagementObjectCollection moc = searcher.Get();
+            using ManagementObjectCollection moc = searcher.Get();
             foreach (ManagementObject mo in moc)
             {
                 KillProcessAndChildren(Convert.ToInt32(mo["ProcessID"]));

@@ -517,7 +517,7 @@ namespace SyreRen
         {
             Logger.WriteToLog("opening BrowseInstallationFolder");
 
-            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            using FolderBrowserDialog dialog = new FolderBrowserDialog();
             dialog.SelectedPath = this.InstallationDirPath.Text; ;
             DialogResult result = dialog.ShowDialog();
             switch (result)
@@ -527,6 +527,7 @@ namespace SyreRen
                     InstallationDirPath.Text = path;
                     InstallationDirPath.ToolTip = path;
                     Logger.WriteToLog("Installation folder changed to " + InstallationDirPath.Text);
+                    EnableDisableNextAndCustomInstallBtn();
                     break;
                 default:
                     break;
@@ -545,7 +546,7 @@ namespace SyreRen
                 DMMessageBox.Show(Constants.HOME_ENV_CHANGE_WARNING, Constants.WINDOW_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Warning, false);
             }
 
-            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            using FolderBrowserDialog dialog = new FolderBrowserDialog();
             dialog.SelectedPath = this.HomeDirPath.Text;
             DialogResult result = dialog.ShowDialog();
             switch (result)
@@ -556,6 +557,7 @@ namespace SyreRen
                     HomeDirPath.ToolTip = path;
                     Logger.WriteToLog("Home folder changed to " + HomeDirPath.Text);
                     GlobalVariables.bUsingDefaultHome = false; //prevent from populating default HOME value
+                    EnableDisableNextAndCustomInstallBtn();
                     break;
                 default:
                     break;

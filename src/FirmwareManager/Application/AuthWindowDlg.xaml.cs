@@ -154,6 +154,7 @@ namespace SyreRen
                 else
                 {
                     DMMessageBox.Show(Constants.UNABLE_TO_CONNECT_SERVER, Constants.MESSAGEBOX_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Error, false);
+                    return;
                 }
             }
             LicenseAgreementDlg obj = new LicenseAgreementDlg();

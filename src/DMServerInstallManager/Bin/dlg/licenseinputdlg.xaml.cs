@@ -449,6 +449,11 @@ namespace SyreRen
             catch (System.Exception exp)
             {
                 Logger.WriteToLog("An exception occured. Details of exception are : " + exp.Message);
+                if (!GlobalVariables.bSilentInstallation)
+                {
+                    DMMessageBox.Show(exp.Message, Constants.WINDOW_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Error);
+                    return false;
+                }
             }
 
             return true;
@@ -773,7 +778,10 @@ namespace SyreRen
                         XmlDocument productsInfoXmlDoc = new XmlDocument();
                         XmlTextReader productsInfoXMLReader = XMLProcessing.GetXMLData(Constants.DOWNLOAD_SERVER_PATH + "//" + Constants.PRODUCTS_INFO_FILE_NAME, GlobalVariables.Username, GlobalVariables.Password);
                         if (productsInfoXMLReader != null)
+                        {
                             productsInfoXmlDoc.Load(productsInfoXMLReader);
+                            productsInfoXMLReader.Close();
+                        }
 
                         Preferences.GetInstance().ReadPreferencesFromRegistry(false);
                         string strInstallLocation = Preferences.GetInstance().LOCALCACHE;

@@ -101,15 +101,15 @@ namespace SyreRen
 
                         if (strArray.Length > 1)
                         {
-                            if (strArray[0].Equals("!Quiet", StringComparison.InvariantCultureIgnoreCase)) //take the right part                                                                                                         
+                            if (strArray[0].TrimStart('-').Equals("!Quiet", StringComparison.InvariantCultureIgnoreCase)) //take the right part                                                                                                         
                             {
-                                //!Quiet="D:\SPB_Data\silent.ini"                                
+                                //!Quiet="D:\SPB_Data\silent.ini" or -!Quiet="D:\SPB_Data\silent.ini"                                
                                 Logger.WriteToLog("Silent Ini Path = " + strArray[1].Trim(new char[] { '\"' }));
                                 GlobalVariables.strSilentIniPath = strArray[1].Trim(new char[] { '\"' });
                             }
                             else if (strArray[1].Equals("!Quiet", StringComparison.InvariantCultureIgnoreCase)) //take the right part
                             {
-                                //-!Quiet="D:\SPB_Data\silent.ini" 
+                                //-CMDLINE=!Quiet="D:\SPB_Data\silent.ini" 
                                 Logger.WriteToLog("Silent Ini Path = " + strArray[2].Trim(new char[] { '\"' }));
                                 GlobalVariables.strSilentIniPath = strArray[2].Trim(new char[] { '\"' });
                             }
@@ -235,6 +235,8 @@ namespace SyreRen
                                                             Constants.WINDOW_TITLE, DMMessageBoxButtonNS.YesNo, DMMessageBoxImageNS.Warning) == MessageBoxResult.Yes)
                                         {
                                             System.Diagnostics.Process.Start("shutdown.exe", "-r -t 0");                                            
+                                            Application.Current.Shutdown();
+                                            Environment.Exit(0);
                                         }
                                         else
                                             break;
@@ -381,8 +383,15 @@ namespace SyreRen
                 string strCompntsDatFilePath = Path.Combine(GlobalVariables.TARGET_DIR_PATH, GlobalVariables.strCompntsDatFileName);
                 if (File.Exists(strCompntsDatFilePath) == false)
                 {
-                    DMMessageBox.Show("The installed products could not be determined in the installation directory: " + GlobalVariables.TARGET_DIR_PATH, Constants.WINDOW_TITLE,
-                        DMMessageBoxButton.OK, DMMessageBoxImage.Error);
+                    if ((GlobalVariables.bSilentInstallation == false) && (GlobalVariables.bSilentQRQNInstallation == false))
+                    {
+                        DMMessageBox.Show("The installed products could not be determined in the installation directory: " + GlobalVariables.TARGET_DIR_PATH, Constants.WINDOW_TITLE,
+                            DMMessageBoxButton.OK, DMMessageBoxImage.Error);
+                    }
+                    else
+                    {
+                        Logger.WriteToLog("Silent Installation Error: The installed products could not be determined in the installation directory: " + GlobalVariables.TARGET_DIR_PATH);
+                    }
                     Application.Current.Shutdown();
                     Environment.Exit(0);
                 }
@@ -534,7 +543,7 @@ namespace SyreRen
                 GlobalVariables.SPB174UninstallCommandLineArgs += arg + " ";
             }
 
-            GlobalVariables.SPB174UninstallCommandLineArgs.Trim();
+            GlobalVariables.SPB174UninstallCommandLineArgs = GlobalVariables.SPB174UninstallCommandLineArgs.Trim();
 
             DMMessageBoxNS objDmMessageBox = new DMMessageBoxNS();
             if (Utilities.CheckIfValidBackupExists(GlobalVariables.TARGET_DIR_PATH) == true)

@@ -67,7 +67,7 @@ namespace SyreRen
                 !(FootPrintViewerDirPath.Text.Contains(GlobalVariables.TARGET_DIR_PATH)))
                 {
                     DMMessageBox.Show(Constants.INVALID_FOOTPRINT_DIR, Constants.WINDOW_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Error, false);
-                    Logger.WriteToLog("Invalid FootPrint Viewer directory Path: " + GlobalVariables.TARGET_DIR_PATH);
+                    Logger.WriteToLog("Invalid FootPrint Viewer directory Path: " + FootPrintViewerDirPath.Text);
                     FootPrintViewerDirPath.Focus();
                     return;
                 }                

@@ -100,7 +100,15 @@ namespace SyreRen
                 {
                     string topicgenpath = Path.Combine(GlobalVariables.TARGET_DIR_PATH + @"\tools\cdnshelp\bin", "topicgen.exe");
                     string topicgenOption = "-docset \"" + GlobalVariables.TARGET_DIR_PATH + "\"";
-                    Process.Start(topicgenpath, topicgenOption);
+                    try
+                    {
+                        Process.Start(topicgenpath, topicgenOption);
+                    }
+                    catch (Win32Exception ex)
+                    {
+                        Logger.WriteToLog("Error Launching file or file not found");
+                        Logger.WriteToLog(ex.Message);
+                    }
                 }
 
                 if (RebootRadioBtn.IsVisible)
