@@ -33,6 +33,7 @@ namespace SyreRen
             if (regKey != null)
             {
                 disableInternetModeKeyValue = regKey.GetValue("DisableInternetMode", "").ToString();
+                regKey.Close();
             }
             else
             {
@@ -40,6 +41,7 @@ namespace SyreRen
                 if (regKey != null)
                 {
                     disableInternetModeKeyValue = regKey.GetValue("DisableInternetMode", "").ToString();
+                    regKey.Close();
                 }
             }
 
@@ -510,7 +512,7 @@ namespace SyreRen
                     {
                         releaseNotesFilePath = Path.Combine(productPath, selectedMediaNode.SelectSingleNode("RELEASE_INFO_FILE").InnerText);
 
-                        if (string.IsNullOrEmpty(releaseNotesFilePath))
+                        if (string.IsNullOrEmpty(selectedMediaNode.SelectSingleNode("RELEASE_INFO_FILE").InnerText))
                         {
                             releaseNotesFilePath = Path.Combine(productPath, Constants.RELEASEINFOFILE);
                         }
@@ -533,7 +535,7 @@ namespace SyreRen
                         if (selectedMediaNode.SelectSingleNode("RELEASE_INFO_FILE") != null)
                         {
                             releaseNotesFilePath = Path.Combine(downloadLocation, selectedMediaNode.SelectSingleNode("RELEASE_INFO_FILE").InnerText);
-                            if (string.IsNullOrEmpty(releaseNotesFilePath))
+                            if (string.IsNullOrEmpty(selectedMediaNode.SelectSingleNode("RELEASE_INFO_FILE").InnerText))
                             {
                                 releaseNotesFilePath = Path.Combine(downloadLocation, Constants.RELEASEINFOFILE);
                             }

@@ -195,9 +195,11 @@ namespace SyreRen
 
                     int lastIndex = strValue.LastIndexOf("/") + 1;
                     string strVal = strValue.Substring(0, lastIndex) + "setup.exe" + strValue.Substring(lastIndex, strValue.Length - lastIndex);
-                    WebClient newFileToDownload = new WebClient();
-                    newFileToDownload.UseDefaultCredentials = true;
-                    newFileToDownload.DownloadFile(strVal, Path.Combine(DestinationMediaPath, @"setup.exe"));
+                    using (WebClient newFileToDownload = new WebClient())
+                    {
+                        newFileToDownload.UseDefaultCredentials = true;
+                        newFileToDownload.DownloadFile(strVal, Path.Combine(DestinationMediaPath, @"setup.exe"));
+                    }
                     string WebFlags = @"/installfromweb:http://sw.vendor.example" + InstallerLocation;
                                      
                     statusStripStrings[2] = @"Installation started";
@@ -280,7 +282,7 @@ namespace SyreRen
                             //If silnetIniPath is null and silent ini file is present in the installer location then ignore the Preference setting.
                             if (silentInIPath == null && File.Exists(strSilentIniPath))
                             {
-                                Logger.WriteToLog("Silent ini file exists in installer location. Silent ini path = " + silentInIPath);
+                                Logger.WriteToLog("Silent ini file exists in installer location. Silent ini path = " + strSilentIniPath);
                                 silentInIPath = strSilentIniPath;
                             }
 

@@ -101,7 +101,7 @@ namespace SyreRen
                     iMode.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/online.png"));
                     ChangeMode.ToolTip = ToolTipStrings.ONLINE;
                     BtnViewDownloadedReleases.IsEnabled = false;
-                    ImgViewAllDownloadedReleases.Opacity = 1;
+                    ImgViewAllDownloadedReleases.Opacity = 0.50;
                 }
                 LoadDownloadManagerUI(false);
             }
@@ -242,6 +242,7 @@ namespace SyreRen
                 if (xmlReader != null)
                 {
                     xmlDoc.Load(xmlReader);
+                    xmlReader.Close();
                 }
 
                 string xPathMedia = "//MEDIA[@TYPE='" + releaseType + "'][PRODUCT = '" + objDataItem.PackageName + "'][RELEASE_VERSION = '" + objDataItem.Version + "']/MEDIAPATH";
@@ -330,6 +331,7 @@ namespace SyreRen
                 if (xmlReader != null)
                 {
                     xmlDoc.Load(xmlReader);
+                    xmlReader.Close();
                 }
 
                 string xPathMedia = "//MEDIA[@TYPE='" + releaseType + "'][PRODUCT = '" + objDataItem.PackageName + "'][RELEASE_VERSION = '" + objDataItem.Version + "']/MEDIAPATH";

@@ -189,7 +189,7 @@ namespace SyreRen
                     iMode.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Resources/online.png"));
                     backgroundWorkerArguments.Add(InstallationSource.server);
                     BtnViewDownloadedReleases.IsEnabled = false;
-                    ImgViewAllDownloadedReleases.Opacity = 1;
+                    ImgViewAllDownloadedReleases.Opacity = 0.5;
                 }
                 if (objBackgroundWorker.IsBusy != true)
                 {
@@ -219,6 +219,11 @@ namespace SyreRen
                 SyncServerInformation();
 
                 bDownloadManagerLaunchedInLocalCacheMode = false;
+            }
+
+            if (syncThreadWorker.CancellationPending)
+            {
+                e.Cancel = true;
             }
         }
 

@@ -364,9 +364,9 @@ namespace SyreRen
                                     {
                                         installList.Add(new InstallerDetails(hotfixInstallPath, InstallationSource.local, false, update.GUID, setupHotfixFileName, hotfixInstallMessage, ReleaseType.HOTFIX, true, update.Version));
                                     }
-
-                                    StartMediaDownload(new List<ReleaseDataItem> { mediaToInstall });
                                 }
+
+                                StartMediaDownload(new List<ReleaseDataItem> { mediaToInstall });
                             }
                             else
                             {
@@ -623,7 +623,7 @@ namespace SyreRen
                         XmlNode originalSelectedReleaseNode = selectedReleaseNode.ParentNode;
                         XmlNode selectedReleaseNodeDuplicate = originalSelectedReleaseNode.CloneNode(true);
 
-                        string updateSelectRelease = "//repository[@url='" + localRepositoryPath + "']/MEDIA[@TYPE='BASE'][PRODUCT='" + productName + "' and RELEASE_VERSION='" + productVersion + "']/PRODUCT";
+                        string updateSelectRelease = "//repository[@url='" + localRepositoryPath + "']/MEDIA[@TYPE='" + releaseType + "'][PRODUCT='" + productName + "' and RELEASE_VERSION='" + productVersion + "']/PRODUCT";
                         if (mainXmlDocument.SelectSingleNode(updateSelectRelease) == null)
                         {
                             mainXmlDocument.SelectSingleNode("//repository[@url='" + localRepositoryPath + "']").AppendChild(selectedReleaseNodeDuplicate);
