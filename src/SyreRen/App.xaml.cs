@@ -229,8 +229,7 @@ namespace SyreRen
                                     }
                                     else
                                     {
-                                        DMMessageBoxNS objDmMessageBox = null;
-                                        objDmMessageBox = new DMMessageBoxNS();
+                                        DMMessageBoxNS objDmMessageBox = new DMMessageBoxNS();
                                         if (objDmMessageBox.Show("Installation has detected a pending reboot. It is highly recommended to reboot the system before continuing with the update installation. Click Yes to reboot now or click No to continue with the installation.",
                                                             Constants.WINDOW_TITLE, DMMessageBoxButtonNS.YesNo, DMMessageBoxImageNS.Warning) == MessageBoxResult.Yes)
                                         {
@@ -303,8 +302,7 @@ namespace SyreRen
                         }
                         else
                         {
-                            DMMessageBoxNS objDmMessageBox = null;
-                            objDmMessageBox = new DMMessageBoxNS();
+                            DMMessageBoxNS objDmMessageBox = new DMMessageBoxNS();
                             GlobalVariables.bIsSameVersionISRInstallation = true;
                             if (objDmMessageBox.Show(string.Format("The setup has detected that version {0} of {1} is already installed.\nThis setup updates {2} to the same version that is already installed, therefore this update is not needed.\nDo you want to install the update anyway?", GlobalVariables.strInstalledFullVersion, "Minelix OrCAD and Allegro 17.4-2019", "Minelix OrCAD and Allegro 17.4-2019"),
                                                 Constants.WINDOW_TITLE, DMMessageBoxButtonNS.YesNo, DMMessageBoxImageNS.Warning) == MessageBoxResult.Yes)
@@ -715,11 +713,11 @@ namespace SyreRen
                 }
                 else
                 {
-                    bool bShowLicense = false;
+                    bool bShowAuthWindow = false;
                     // Fresh install requested
                     if (GlobalVariables.bFullMediaFound == true)
                     {
-                        bShowLicense = false;
+                        bShowAuthWindow = false;
                     }
                     else
                     {
@@ -730,7 +728,7 @@ namespace SyreRen
                         {
                             Logger.WriteToLog("Could not connect to download server. Login credentials not available");
                             bIsUserCredentialAvailable = false;
-                            bShowLicense = true;
+                            bShowAuthWindow = true;
                         }
 
                         if (bIsUserCredentialAvailable == true)
@@ -741,24 +739,24 @@ namespace SyreRen
                                 if (serviceResponse.success == false)
                                 {
                                     bIsUserCredentialAvailable = false;
-                                    bShowLicense = true;
+                                    bShowAuthWindow = true;
                                     Logger.WriteToLog("Could not connect to download server. Authentication failed. serviceResponse.success is false");
                                 }
                                 else
                                 {
-                                    bShowLicense = false;
+                                    bShowAuthWindow = false;
                                 }
                             }
                             else
                             {
                                 bIsUserCredentialAvailable = false;
-                                bShowLicense = true;
+                                bShowAuthWindow = true;
                                 Logger.WriteToLog("Could not connect to download server. Authentication failed.");
                             }
                         }
                     }
 
-                    if(bShowLicense==true)
+                    if(bShowAuthWindow==true)
                     {
                         AuthWindowDlg authWindowDlg = new AuthWindowDlg();
                         try

@@ -113,18 +113,18 @@ namespace SyreRen
 
             GlobalVariables.downloadserver = strDownloadServer;
 
-            authWSatusStriplbl.Content = "Contacting Primary authentication server .....";
-            this.authWSatusStriplbl.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
+            authStatusStripLbl.Content = "Contacting Primary authentication server .....";
+            this.authStatusStripLbl.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
 
-            dynamic rval = ESDConsumerHelper.GetInstance().GetResponseFromServiceWthStatus(authWSatusStriplbl);
+            dynamic rval = ESDConsumerHelper.GetInstance().GetResponseFromServiceWthStatus(authStatusStripLbl);
 
-            authWSatusStriplbl.Content = " ";
-            this.authWSatusStriplbl.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
+            authStatusStripLbl.Content = " ";
+            this.authStatusStripLbl.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
 
             if (rval != null && rval.success)
             {
-                authWSatusStriplbl.Content = "Authentication successful.";
-                this.authWSatusStriplbl.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
+                authStatusStripLbl.Content = "Authentication successful.";
+                this.authStatusStripLbl.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
 
                 if (CredSave.IsChecked == true && CredSave.IsChecked != null)  // user cached the credential in credential store
                 {
@@ -138,7 +138,7 @@ namespace SyreRen
                     invalidCredentialsCount++;
                     if (invalidCredentialsCount < 3)
                     {
-                        authWSatusStriplbl.Content = "Attempt " + invalidCredentialsCount + "/3 -  Invalid credentials supplied. Re-enter the credentials.";
+                        authStatusStripLbl.Content = "Attempt " + invalidCredentialsCount + "/3 -  Invalid credentials supplied. Re-enter the credentials.";
                         UserNameEntryBox.Focus();
                         return;
                     }

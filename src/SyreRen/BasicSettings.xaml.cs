@@ -84,9 +84,8 @@ namespace SyreRen
             {
                 string SystemDrive = System.Environment.GetEnvironmentVariable("SystemRoot");
                 string DriveLetter = SystemDrive[0].ToString();
-                string AppData = System.Environment.GetEnvironmentVariable("APPDATA");
 
-                if ((OnlyMeRadioBtn.IsChecked == true) && (OnlyMeRadioBtn.IsChecked == true))
+                if (OnlyMeRadioBtn.IsChecked == true)
                 {
                     GlobalVariables.HOME_DIR_PATH = System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("APPDATA"), Constants.DEFAULT_LOCATION_FOR_HOME_DIR);
 
@@ -368,15 +367,15 @@ namespace SyreRen
                 return false;
             }
 
-            double ReqSpaceOKB;
+            double dSpaceNeeded;
             if (!Utilities.CheckIfDriveHasEnoughSpace())
             {
-                ReqSpaceOKB = GlobalVariables.MediaSize / (1024.0 * 1024 * 1024) * 2.5;
-                ReqSpaceOKB = Math.Round(ReqSpaceOKB, 2);
+                dSpaceNeeded = GlobalVariables.MediaSize / (1024.0 * 1024 * 1024) * 2.5;
+                dSpaceNeeded = Math.Round(dSpaceNeeded, 2);
 
                 if(GlobalVariables.bIsMaintenanceMode)
                 {
-                    if (DMMessageBox.Show(String.Format(Constants.NOT_ENOUGH_SPACE_AVAILABLE_INSTALLATION_DIR_MAINTENANCE_MODE, ReqSpaceOKB.ToString()), Constants.WINDOW_TITLE,
+                    if (DMMessageBox.Show(String.Format(Constants.NOT_ENOUGH_SPACE_AVAILABLE_INSTALLATION_DIR_MAINTENANCE_MODE, dSpaceNeeded.ToString()), Constants.WINDOW_TITLE,
                         DMMessageBoxButton.YesNo, DMMessageBoxImage.Question, false) != MessageBoxResult.Yes)
                     {
                         return false;
@@ -385,7 +384,7 @@ namespace SyreRen
                 else
                 {
                     if (DMMessageBox.Show(String.Format(Constants.NOT_ENOUGH_SPACE_AVAILABLE_INSTALLATION_DIR,
-                        Constants.WINDOW_TITLE, ReqSpaceOKB.ToString(), GlobalVariables.strInstallationMedia), Constants.WINDOW_TITLE,
+                        Constants.WINDOW_TITLE, dSpaceNeeded.ToString(), GlobalVariables.strInstallationMedia), Constants.WINDOW_TITLE,
                         DMMessageBoxButton.YesNo, DMMessageBoxImage.Question, false) != MessageBoxResult.Yes)
                     {
                         return false;
@@ -518,7 +517,7 @@ namespace SyreRen
             Logger.WriteToLog("opening BrowseInstallationFolder");
 
             using FolderBrowserDialog dialog = new FolderBrowserDialog();
-            dialog.SelectedPath = this.InstallationDirPath.Text; ;
+            dialog.SelectedPath = this.InstallationDirPath.Text;
             DialogResult result = dialog.ShowDialog();
             switch (result)
             {

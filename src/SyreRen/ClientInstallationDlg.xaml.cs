@@ -376,11 +376,11 @@ namespace SyreRen
             if (SaveBasicSettings() == false)
                 return;
 
-            InstallationSummaryDlg downloadOpDlg = new InstallationSummaryDlg();
+            InstallationSummaryDlg installationSummaryDlg = new InstallationSummaryDlg();
             try
             {
                 Logger.WriteToLog("launching InstallationSummaryDlg");
-                downloadOpDlg.Show();
+                installationSummaryDlg.Show();
             }
             catch (Exception ex)
             {

@@ -453,17 +453,17 @@ namespace SyreRen
                     foreach (var child in children)
                     {
                         strProductCathegory = child.Name + "\\";
-                        var linuxChildren = child.Children;
-                        foreach (var lnx in linuxChildren)
+                        var subProducts = child.Children;
+                        foreach (var subProduct in subProducts)
                         {
-                            string strtemp = strProductCathegory + lnx.Name;
+                            string strtemp = strProductCathegory + subProduct.Name;
                             if (GlobalVariables.ListproductOnCD.Contains(strtemp))
                             {
-                                lnx.IsChecked = true;
+                                subProduct.IsChecked = true;
                             }
                             else
                             {
-                                lnx.IsChecked = false;
+                                subProduct.IsChecked = false;
                             }
                         }
                     }
@@ -532,16 +532,14 @@ namespace SyreRen
             ProductsViewModel itemprodgroup = null;
             foreach (var item in GlobalVariables.ProductsList)
             {
-                Dictionary<string, string> temp = new Dictionary<string, string>();
-                temp = item.Key;
-                foreach (var prdGrp in temp)
+                Dictionary<string, string> productGroup = item.Key;
+                foreach (var prdGrp in productGroup)
                 {
                     itemprodgroup = new ProductsViewModel(prdGrp.Key, prdGrp.Value);
                 }
-                Dictionary<string, string> temp1 = new Dictionary<string, string>();
-                temp1 = item.Value;
+                Dictionary<string, string> groupSubProducts = item.Value;
                 
-                foreach (var child in temp1)
+                foreach (var child in groupSubProducts)
                 {
                     itemprodgroup.Children.Add(new ProductsViewModel(child.Key,child.Value ));
                 }
@@ -561,20 +559,20 @@ namespace SyreRen
                 {
                     string strtemp = string.Empty;
                     strtemp = platform.Name + "\\";
-                    var linuxchildren = platform.Children;
-                    foreach (var lnx in linuxchildren)
+                    var subProducts = platform.Children;
+                    foreach (var subProduct in subProducts)
                     {
-                        string strPrd = strtemp + lnx.Name;
+                        string strPrd = strtemp + subProduct.Name;
                         foreach (KeyValuePair<string, bool> keyValue in GlobalVariables.SelectedProducts)
                         {
                             if (keyValue.Key.Equals(strPrd))
                             {
                                 //Check and mark the prodcut on the tree
-                                lnx.IsChecked = true;
+                                subProduct.IsChecked = true;
                                 if (keyValue.Value == false)
                                 {
                                     //disable the selection on the products software and spp
-                                    lnx.IsEnabled = false;
+                                    subProduct.IsEnabled = false;
                                 }
                             }
                         }

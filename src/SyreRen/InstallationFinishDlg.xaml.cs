@@ -75,7 +75,7 @@ namespace SyreRen
         {
             try
             {
-                if (LaunchDownloadManager.IsChecked == true && true)
+                if (LaunchDownloadManager.IsChecked == true)
                 {
                     string strDownloadmanagerCMDPath = string.Empty;
                     strDownloadmanagerCMDPath = Utilities.GetInstallDirForProduct(Constants.DWM_GUID);
@@ -96,7 +96,7 @@ namespace SyreRen
                         DMMessageBox.Show("SyreRen can not be launched as it is not found on this Machine.", Constants.WINDOW_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Error, false);
                     }
                 }
-                if (GenerateDocIndexChkBox.IsChecked == true && true)
+                if (GenerateDocIndexChkBox.IsChecked == true)
                 {
                     string topicgenpath = Path.Combine(GlobalVariables.TARGET_DIR_PATH + @"\tools\cdnshelp\bin", "topicgen.exe");
                     string topicgenOption = "-docset \"" + GlobalVariables.TARGET_DIR_PATH + "\"";
@@ -113,7 +113,7 @@ namespace SyreRen
 
                 if (RebootRadioBtn.IsVisible)
                 {
-                    if (RebootRadioBtn.IsChecked == true && true)
+                    if (RebootRadioBtn.IsChecked == true)
                         Process.Start("shutdown.exe", "-r -t 0"); //reboots the machine now
                 }
 

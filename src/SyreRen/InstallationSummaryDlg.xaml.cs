@@ -28,14 +28,14 @@ namespace SyreRen
         /// </summary>
         private void AddProductsToList()
         {
-            List<string> ProductList = new List<string>();
+            List<string> productList = new List<string>();
             string[] productSplit = Utilities.SplitString(GlobalVariables.strProductsInCmpntsDat, '\\');
-            for (int lastIndex = 0; productSplit != null && lastIndex < productSplit.Length; lastIndex++)
+            for (int i = 0; productSplit != null && i < productSplit.Length; i++)
             {
-                string strProduct = productSplit[lastIndex] + "_client";
-                ProductList.Add(strProduct);
+                string strProduct = productSplit[i] + "_client";
+                productList.Add(strProduct);
             }
-            this.ProductList.ItemsSource = ProductList;
+            this.ProductList.ItemsSource = productList;
         }
 
         /// <summary>
@@ -73,10 +73,10 @@ namespace SyreRen
             }
             else
             {
-                LicenseInputDlg instOption = new LicenseInputDlg();
+                LicenseInputDlg licenseInputDlg = new LicenseInputDlg();
                 try
                 {
-                    instOption.Show();
+                    licenseInputDlg.Show();
                 }
                 catch (Exception ex)
                 {

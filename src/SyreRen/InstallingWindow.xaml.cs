@@ -255,7 +255,7 @@ namespace SyreRen
                         Environment.Exit((int)Constants.ExitCode.ExitError);
                         break;
 
-                    case 1111:
+                    case INSTALLER_MSG.MSG_BACKUP_NUMBER_OF_FILES:
                         GlobalVariables.NumberOfFilesForBackup = (long)lParam;
                         Logger.WriteToLog("Files to backup: " + GlobalVariables.NumberOfFilesForBackup);
                         break;
@@ -292,7 +292,7 @@ namespace SyreRen
                         Logger.WriteToLog("Feature transfer complete..disabling close button");
                         break;
 
-                    case 1009:
+                    case INSTALLER_MSG.MSG_BACKUP_CREATING_FILES_COUNT:
                         GlobalVariables.bActualFileCopyStart = false;
                         ProgressLabel.Content = System.Runtime.InteropServices.Marshal.PtrToStringAuto(lParam);
                         Logger.WriteToLog(ProgressLabel.Content.ToString());
@@ -303,7 +303,7 @@ namespace SyreRen
                         }
                         break;
 
-                    case 1008:
+                    case INSTALLER_MSG.MSG_BACKUP_CREATING_MANIFEST:
                         GlobalVariables.bActualFileCopyStart = false;
                         ProgressLabel.Content = System.Runtime.InteropServices.Marshal.PtrToStringAuto(lParam);
                         Logger.WriteToLog(ProgressLabel.Content.ToString());
@@ -315,24 +315,24 @@ namespace SyreRen
                         }
                         break;
 
-                    case 1006:
+                    case INSTALLER_MSG.MSG_BACKUP_START:
                         GlobalVariables.bActualFileCopyStart = true;
                         ProgressLabel.Content = System.Runtime.InteropServices.Marshal.PtrToStringAuto(lParam);
                         Logger.WriteToLog(ProgressLabel.Content.ToString());
                         break;
 
-                    case 1007:
+                    case INSTALLER_MSG.MSG_BACKUP_COMPLETED:
                         ProgressLabel.Content = System.Runtime.InteropServices.Marshal.PtrToStringAuto(lParam);
                         Logger.WriteToLog(ProgressLabel.Content.ToString());
                         this.BackUpCompleted();
                         break;
 
-                    case 1112:
+                    case INSTALLER_MSG.MSG_BACKUP_NUMBER_OF_FILES_SAVED:
                         GlobalVariables.NumberOfFilesSaved = GlobalVariables.NumberOfFilesSaved + 100;
                         Logger.WriteToLog("Number of files saved: " + GlobalVariables.NumberOfFilesSaved);
                         break;
 
-                    case 1201:
+                    case INSTALLER_MSG.MSG_REBOOT_REQUIRED:
                         GlobalVariables.bRebootMsgRequired = true;
                         break;
 

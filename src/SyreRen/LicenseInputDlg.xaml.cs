@@ -150,9 +150,9 @@ namespace SyreRen
             if (GlobalVariables.bSilentInstallation)
             {
                 Logger.WriteToLog("Silent Installation: Reading License parameters");
-                String CONNECT_TO_EXISTING_SERVER;
-                CONNECT_TO_EXISTING_SERVER = Utilities.ReadSilentIniFilePart("Data", "CONNECT_TO_EXISTING_SERVER", Utilities.GetSilentIniPath());
-                if (CONNECT_TO_EXISTING_SERVER.Equals("Y", StringComparison.InvariantCultureIgnoreCase))
+                String strConnectToExistingServer;
+                strConnectToExistingServer = Utilities.ReadSilentIniFilePart("Data", "CONNECT_TO_EXISTING_SERVER", Utilities.GetSilentIniPath());
+                if (strConnectToExistingServer.Equals("Y", StringComparison.InvariantCultureIgnoreCase))
                 {
                     Logger.WriteToLog("CONNECT_TO_EXISTING_SERVER is Y");
                     GlobalVariables.bConnectToLicenseServer = true;
@@ -161,13 +161,13 @@ namespace SyreRen
                 else
                 {
                     GlobalVariables.bConnectToLicenseServer = false;
-                    String strExistingAnsfLocation;
-                    strExistingAnsfLocation = Utilities.ReadSilentIniFilePart("Data", "LIC_FILE_PATH", Utilities.GetSilentIniPath());
-                    GlobalVariables.strLicenseFilepath = strExistingAnsfLocation;
-                    Logger.WriteToLog("LIC_FILE_PATH is: " + strExistingAnsfLocation);
+                    String strLicenseFileLocation;
+                    strLicenseFileLocation = Utilities.ReadSilentIniFilePart("Data", "LIC_FILE_PATH", Utilities.GetSilentIniPath());
+                    GlobalVariables.strLicenseFilepath = strLicenseFileLocation;
+                    Logger.WriteToLog("LIC_FILE_PATH is: " + strLicenseFileLocation);
                 }
-                Thread t2 = new Thread(StartLicenseInstallation);
-                t2.Start();
+                Thread licenseInstallationThread = new Thread(StartLicenseInstallation);
+                licenseInstallationThread.Start();
             }
         }
 
@@ -402,11 +402,11 @@ namespace SyreRen
                             {
                                 Utilities.InstallLicenseManager(strLMPath);
                             };
-                            Thread t1 = new Thread(starter);
+                            Thread licenseManagerInstallThread = new Thread(starter);
                             using (new WaitCursor())
                             {
-                                t1.Start();
-                                t1.Join();
+                                licenseManagerInstallThread.Start();
+                                licenseManagerInstallThread.Join();
                                 if (GlobalVariables.bLicInstallError)
                                 {
                                     if (!GlobalVariables.bSilentInstallation)
@@ -667,13 +667,13 @@ namespace SyreRen
         private void BrowseLicenseFolderClick(object sender, RoutedEventArgs e)
         {
             Logger.WriteToLog("opening BrowseLicenseFolderClick");
-            System.Windows.Forms.OpenFileDialog openFileDialoguLFx = new System.Windows.Forms.OpenFileDialog();
-            System.Windows.Forms.DialogResult dialogResult = openFileDialoguLFx.ShowDialog();
+            System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
+            System.Windows.Forms.DialogResult dialogResult = openFileDialog.ShowDialog();
             switch (dialogResult)
             {
                 case System.Windows.Forms.DialogResult.OK:
                     {
-                        String strLicenseDirPath = openFileDialoguLFx.FileName;
+                        String strLicenseDirPath = openFileDialog.FileName;
                         LicenseDirPath.Text = strLicenseDirPath;
                         LicenseDirPath.ToolTip = strLicenseDirPath;
                         GlobalVariables.strLicenseFilepath = strLicenseDirPath;

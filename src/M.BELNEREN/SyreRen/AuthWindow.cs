@@ -71,18 +71,18 @@ namespace SyreRen
 
             GlobalVariables.downloadserver = this.serverpath;
 
-            this.authWSatusStriplbl.Content = "Contacting Primary authentication server .....";
-            this.authWSatusStriplbl.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, EmptyDelegate);
+            this.authStatusStripLbl.Content = "Contacting Primary authentication server .....";
+            this.authStatusStripLbl.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, EmptyDelegate);
 
-            dynamic data = ESDConsumerHelper.GetInstance().GetResponseFromServiceWthStatus(this.authWSatusStriplbl);
+            dynamic data = ESDConsumerHelper.GetInstance().GetResponseFromServiceWthStatus(this.authStatusStripLbl);
             //Reset status bar content.
-            this.authWSatusStriplbl.Content = " ";
-            this.authWSatusStriplbl.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, EmptyDelegate);
+            this.authStatusStripLbl.Content = " ";
+            this.authStatusStripLbl.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, EmptyDelegate);
 
             if (data != null && data.success)
             {
-                this.authWSatusStriplbl.Content = "Authentication successful.";
-                this.authWSatusStriplbl.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, EmptyDelegate);
+                this.authStatusStripLbl.Content = "Authentication successful.";
+                this.authStatusStripLbl.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Render, EmptyDelegate);
                 //Save the username and password only if authentication succeeded.
                 if (this.CredSave.IsChecked == true)
                 {
