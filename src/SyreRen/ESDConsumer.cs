@@ -60,22 +60,22 @@ namespace SyreRen
         {
             try
             {
-                downloadManager.ESDRegService.paramInfo obj1 = new downloadManager.ESDRegService.paramInfo();
-                downloadManager.ESDRegService.paramInfo obj2 = new downloadManager.ESDRegService.paramInfo();
+                downloadManager.ESDRegService.paramInfo lengthParam = new downloadManager.ESDRegService.paramInfo();
+                downloadManager.ESDRegService.paramInfo httpsParam = new downloadManager.ESDRegService.paramInfo();
                 downloadManager.ESDRegService.paramInfo[] paramList = new downloadManager.ESDRegService.paramInfo[2];
 
                 int nUrlLength = argFolderPath.Length + hostNameLength;
 
-                obj1.paramName = "p";
-                obj1.paramValue = nUrlLength.ToString();
-                obj1.hashedSpecified = true;
-                obj1.hashed = true;
-                paramList[Constants.ZERO] = obj1;
+                lengthParam.paramName = "p";
+                lengthParam.paramValue = nUrlLength.ToString();
+                lengthParam.hashedSpecified = true;
+                lengthParam.hashed = true;
+                paramList[Constants.ZERO] = lengthParam;
 
-                obj2.paramName = "https";
-                obj2.paramValue = "true";
-                obj2.hashed = true;
-                paramList[Constants.ONE] = obj2;
+                httpsParam.paramName = "https";
+                httpsParam.paramValue = "true";
+                httpsParam.hashed = true;
+                paramList[Constants.ONE] = httpsParam;
 
                 downloadManager.ESDRegService.URLInfo objUrlInfo = new downloadManager.ESDRegService.URLInfo();
                 objUrlInfo.url = argFolderPath;
@@ -144,13 +144,12 @@ namespace SyreRen
             {
                 try
                 {
-                    downloadManager.ESDRegService.getURLEncryptionRequest objEncryptionRequest = new downloadManager.ESDRegService.getURLEncryptionRequest();
-                    objEncryptionRequest.authenticationToken = objSessionResponse.authenticationToken;
+                    string authenticationToken = objSessionResponse.authenticationToken;
                     CreateUrlInfo(argParamName, argFolderPath, argUrlInfoArray);
-                    downloadManager.ESDRegService.getURLEncryptionRequest objENcryptionRequest = new downloadManager.ESDRegService.getURLEncryptionRequest(objEncryptionRequest.authenticationToken.ToString(), argUrlInfoArray);
-                    if (objENcryptionRequest != null)
+                    downloadManager.ESDRegService.getURLEncryptionRequest objEncryptionRequest = new downloadManager.ESDRegService.getURLEncryptionRequest(authenticationToken.ToString(), argUrlInfoArray);
+                    if (objEncryptionRequest != null)
                     {
-                        downloadManager.ESDRegService.getURLEncryptionResponse objEncryptionResponse = objServiceAPI.getURLEncryption(objENcryptionRequest);
+                        downloadManager.ESDRegService.getURLEncryptionResponse objEncryptionResponse = objServiceAPI.getURLEncryption(objEncryptionRequest);
                         if (objEncryptionResponse.success)
                         { strFileToDL = objEncryptionResponse.urlList[Constants.ZERO].encrpytedUrl.ToString(); }
                     }
@@ -196,22 +195,22 @@ namespace SyreRen
         {
             try
             {
-                downloadManager.ESDBackupService.paramInfo obj1 = new downloadManager.ESDBackupService.paramInfo();
-                downloadManager.ESDBackupService.paramInfo obj2 = new downloadManager.ESDBackupService.paramInfo();
+                downloadManager.ESDBackupService.paramInfo lengthParam = new downloadManager.ESDBackupService.paramInfo();
+                downloadManager.ESDBackupService.paramInfo httpsParam = new downloadManager.ESDBackupService.paramInfo();
                 downloadManager.ESDBackupService.paramInfo[] paramList = new downloadManager.ESDBackupService.paramInfo[2];
 
                 int nUrlLength = argFolderPath.Length + hostNameLength;
 
-                obj1.paramName = "p";
-                obj1.paramValue = nUrlLength.ToString();
-                obj1.hashedSpecified = true;
-                obj1.hashed = true;
-                paramList[Constants.ZERO] = obj1;
+                lengthParam.paramName = "p";
+                lengthParam.paramValue = nUrlLength.ToString();
+                lengthParam.hashedSpecified = true;
+                lengthParam.hashed = true;
+                paramList[Constants.ZERO] = lengthParam;
 
-                obj2.paramName = "https";
-                obj2.paramValue = "true";
-                obj2.hashed = true;
-                paramList[Constants.ONE] = obj2;
+                httpsParam.paramName = "https";
+                httpsParam.paramValue = "true";
+                httpsParam.hashed = true;
+                paramList[Constants.ONE] = httpsParam;
 
                 downloadManager.ESDBackupService.URLInfo objUrlInfo = new downloadManager.ESDBackupService.URLInfo();
                 objUrlInfo.url = argFolderPath;
@@ -280,13 +279,12 @@ namespace SyreRen
             {
                 try
                 {
-                    downloadManager.ESDBackupService.getURLEncryptionRequest objEncryptionRequest = new downloadManager.ESDBackupService.getURLEncryptionRequest();
-                    objEncryptionRequest.authenticationToken = objSessionResponse.authenticationToken;
+                    string authenticationToken = objSessionResponse.authenticationToken;
                     CreateUrlInfo(argParamName, argFolderPath, argUrlInfoArray);
-                    downloadManager.ESDBackupService.getURLEncryptionRequest objENcryptionRequest = new downloadManager.ESDBackupService.getURLEncryptionRequest(objEncryptionRequest.authenticationToken.ToString(), argUrlInfoArray);
-                    if (objENcryptionRequest != null)
+                    downloadManager.ESDBackupService.getURLEncryptionRequest objEncryptionRequest = new downloadManager.ESDBackupService.getURLEncryptionRequest(authenticationToken.ToString(), argUrlInfoArray);
+                    if (objEncryptionRequest != null)
                     {
-                        downloadManager.ESDBackupService.getURLEncryptionResponse objEncryptionResponse = objServiceAPI.getURLEncryption(objENcryptionRequest);
+                        downloadManager.ESDBackupService.getURLEncryptionResponse objEncryptionResponse = objServiceAPI.getURLEncryption(objEncryptionRequest);
                         if (objEncryptionResponse.success)
                         { strFileToDL = objEncryptionResponse.urlList[Constants.ZERO].encrpytedUrl.ToString(); }
                     }

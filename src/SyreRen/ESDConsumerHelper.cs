@@ -34,35 +34,35 @@ namespace SyreRen
             }
             return response;
         }
-        public Object GetResponseFromServiceWthStatus(System.Windows.Controls.Label Stausbarlabel)
+        public Object GetResponseFromServiceWthStatus(System.Windows.Controls.Label statusBarLabel)
         {
             dynamic response = null;
-            if (Stausbarlabel.Dispatcher.CheckAccess())
+            if (statusBarLabel.Dispatcher.CheckAccess())
             {
-                Stausbarlabel.Content = "Contacting primary authentication server .....";
-                Stausbarlabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
+                statusBarLabel.Content = "Contacting primary authentication server .....";
+                statusBarLabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
             }
             else
             {
-                Stausbarlabel.Dispatcher.Invoke(() =>
+                statusBarLabel.Dispatcher.Invoke(() =>
                 {
-                    Stausbarlabel.Content = "Contacting primary authentication server .....";
-                    Stausbarlabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
+                    statusBarLabel.Content = "Contacting primary authentication server .....";
+                    statusBarLabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
                 });
             }
             if (GlobalVariables.bUseRegressionServer)
             {
-                if (Stausbarlabel.Dispatcher.CheckAccess())    
+                if (statusBarLabel.Dispatcher.CheckAccess())    
                 {
-                    Stausbarlabel.Content = "Contacting secondary authentication server .....";
-                    Stausbarlabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
+                    statusBarLabel.Content = "Contacting secondary authentication server .....";
+                    statusBarLabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
                 }
                 else
                 {
-                    Stausbarlabel.Dispatcher.Invoke(() =>
+                    statusBarLabel.Dispatcher.Invoke(() =>
                     {
-                        Stausbarlabel.Content = "Contacting secondary authentication server .....";
-                        Stausbarlabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
+                        statusBarLabel.Content = "Contacting secondary authentication server .....";
+                        statusBarLabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
                     });
                 }
 
@@ -74,17 +74,17 @@ namespace SyreRen
                 response = ESDConsumerBackup.GetInstance().CheckForAuthentication(GlobalVariables.Username, GlobalVariables.Password);
                 if (response != null && response.success == true)
                 {
-                    if (Stausbarlabel.Dispatcher.CheckAccess())
+                    if (statusBarLabel.Dispatcher.CheckAccess())
                     {
-                        Stausbarlabel.Content = "Authentication successful";
-                        Stausbarlabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
+                        statusBarLabel.Content = "Authentication successful";
+                        statusBarLabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
                     }
                     else
                     {
-                        Stausbarlabel.Dispatcher.Invoke(() =>
+                        statusBarLabel.Dispatcher.Invoke(() =>
                         {
-                            Stausbarlabel.Content = "Authentication successful";
-                            Stausbarlabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
+                            statusBarLabel.Content = "Authentication successful";
+                            statusBarLabel.Dispatcher.Invoke(DispatcherPriority.Render, EmptyDelegate);
                         });
                     }
                 }

@@ -27,7 +27,7 @@ namespace SyreRen
             //******************************************** Get File list From Media Detail File and add it to Download List
             string xPathOfDownloadManagerMediaDetailFile = string.Format("//repository[@url='{0}']" +
                                                                     "/MEDIA[@TYPE='{1}'][GUID='{2}'][RELEASE_VERSION='{3}'][MEDIASTATUS='LIVE']/GUID",
-                                                                     downloadServerPath, "HOTFIX", "{E45FE019-6C06-4FB1-A541-DCF1A88C812F}", strDownloadManagerHotfixVersionOnServer);
+                                                                     downloadServerPath, Constants.MEDIATYPE_HOTFIX, Constants.DWM_GUID, strDownloadManagerHotfixVersionOnServer);
             XmlNode nodeDownloadManagerMediaDetailWithFileList = mainXmlDocument.SelectSingleNode(xPathOfDownloadManagerMediaDetailFile).ParentNode;
             string strMediaPathForDownloadManager = nodeDownloadManagerMediaDetailWithFileList.SelectSingleNode("descendant::MEDIAPATH").InnerText;
             string strMediaProductName = nodeDownloadManagerMediaDetailWithFileList.SelectSingleNode("descendant::PRODUCT").InnerText;
@@ -78,7 +78,7 @@ namespace SyreRen
 
             string xpathForMediaWithGuidAndVersion = "//repository[@url='" + localRepositoryPath + "']" +
                                                    "/MEDIA[@TYPE='HOTFIX']" +
-                                                        "[GUID='{E45FE019-6C06-4FB1-A541-DCF1A88C812F}'][RELEASE_VERSION='" + strDownloadManagerHotfixVersionOnServer + "']";
+                                                        "[GUID='" + Constants.DWM_GUID + "'][RELEASE_VERSION='" + strDownloadManagerHotfixVersionOnServer + "']";
 
             // If the base node does not exist in the xml then copy the base node to local media xml
             if (mainXmlDocument.SelectSingleNode(xpathForMediaWithGuidAndVersion) == null)
@@ -116,11 +116,11 @@ namespace SyreRen
                 DoEvents();
             }
 
-            XmlNode nodeOfTypeMediaMatchingDownloadedModaiManagerWithGuidTypeAndVersion = mainXmlDocument.SelectSingleNode("//repository[@url ='" + downloadServerPath + "']" +
+            XmlNode nodeOfTypeMediaMatchingDownloadedDownloadManagerWithGuidTypeAndVersion = mainXmlDocument.SelectSingleNode("//repository[@url ='" + downloadServerPath + "']" +
                                        "/MEDIA[@TYPE='HOTFIX']" +
-                                            "[GUID='{E45FE019-6C06-4FB1-A541-DCF1A88C812F}'][RELEASE_VERSION='" + strDownloadManagerHotfixVersionOnServer + "']");
+                                            "[GUID='" + Constants.DWM_GUID + "'][RELEASE_VERSION='" + strDownloadManagerHotfixVersionOnServer + "']");
 
-            if (nodeOfTypeMediaMatchingDownloadedModaiManagerWithGuidTypeAndVersion != null)
+            if (nodeOfTypeMediaMatchingDownloadedDownloadManagerWithGuidTypeAndVersion != null)
             {
                 // Verify Download and install
                 if (VerifyDownloadManagerUpdateDownload(strDownloadManagerHotfixVersionOnServer))
@@ -145,11 +145,8 @@ namespace SyreRen
 
         private bool VerifyDownloadManagerUpdateDownload(string argMediaVersion)
         {
-            string argMediaGUID = "{E45FE019-6C06-4FB1-A541-DCF1A88C812F}";
-            string mediaguidVersion = argMediaVersion;
-
             string strMediaNodeXpath = "//repository[@type='local'][@url='" + localRepositoryPath + "']" +
-                   "/MEDIA[GUID='" + argMediaGUID + "' and RELEASE_VERSION='" + mediaguidVersion + "']";
+                   "/MEDIA[GUID='" + Constants.DWM_GUID + "' and RELEASE_VERSION='" + argMediaVersion + "']";
 
             XmlNode nodeMedia = mainXmlDocument.SelectSingleNode(strMediaNodeXpath);
             // If Media Node does not exist, then media has not been downloaded - return false
@@ -162,10 +159,10 @@ namespace SyreRen
             XmlNode nodeFiles = nodeMedia.SelectSingleNode("descendant::FILES");
             string strMediafilePath = nodeMedia.SelectSingleNode("descendant::MEDIAPATH").InnerText;
             string strMediafilePathForClient = Utilities.NormalizePath(localRepositoryPath + "\\" + strMediafilePath);
-            XmlNodeList xml_nodeFiles = nodeFiles.SelectNodes("descendant::file");
-            if (xml_nodeFiles != null && xml_nodeFiles.Count > 0)
+            XmlNodeList fileNodes = nodeFiles.SelectNodes("descendant::file");
+            if (fileNodes != null && fileNodes.Count > 0)
             {
-                foreach (XmlNode n in xml_nodeFiles)
+                foreach (XmlNode n in fileNodes)
                 {
                     string checksum = n.Attributes["checksum"].Value;
                     string filename = n.InnerText;
@@ -329,7 +326,6 @@ namespace SyreRen
                     {
                         if (!installerThread.IsAlive)
                         {
-                            installerThread = null;
                             installerThread = new Thread(ProcessInstallerQueue);
                             installerThread.Start();
                         }
@@ -492,21 +488,21 @@ namespace SyreRen
                 Logger.WriteToLog("Thread waiting completed");
                 try
                 {
-                    System.Diagnostics.Process[] processName = System.Diagnostics.Process.GetProcessesByName("DownloadManager");
-                    foreach (System.Diagnostics.Process pp in processName)
+                    System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcessesByName("DownloadManager");
+                    foreach (System.Diagnostics.Process process in processes)
                     {
-                        Logger.WriteToLog("P.Id: " + pp.Id);
-                        if (currentProcess.Id != pp.Id)
+                        Logger.WriteToLog("P.Id: " + process.Id);
+                        if (currentProcess.Id != process.Id)
                         {
-                            Logger.WriteToLog("Wating for process to finish " + pp.Id + ". i: " + i);
-                            pp.WaitForExit();
+                            Logger.WriteToLog("Wating for process to finish " + process.Id + ". i: " + i);
+                            process.WaitForExit();
                             i = 200;
                             break;
                         }
                     }
-                    foreach (System.Diagnostics.Process pp in processName)
+                    foreach (System.Diagnostics.Process process in processes)
                     {
-                        pp.Dispose();
+                        process.Dispose();
                     }
                 }
                 catch (Exception ex)
@@ -548,13 +544,13 @@ namespace SyreRen
         {
             bool bHyperlinkClickHandled = false;
             string relativeMediaRepo = objDataItem.MediaReleaseType.ToString();//Media type
-            string dloclocXPath = "//repository[@url='" + localRepositoryPath + "']" + "/MEDIA[@TYPE='" + relativeMediaRepo + "']" + "[PRODUCT = '" + objDataItem.PackageName + "']" + "[RELEASE_VERSION = '" + objDataItem.Version + "']" +
+            string downloadLocationXPath = "//repository[@url='" + localRepositoryPath + "']" + "/MEDIA[@TYPE='" + relativeMediaRepo + "']" + "[PRODUCT = '" + objDataItem.PackageName + "']" + "[RELEASE_VERSION = '" + objDataItem.Version + "']" +
                                                                    "/DOWNLOADLOCATION";
 
             string detailsFileXpath = "//repository[@url='" + localRepositoryPath + "']" + "/MEDIA[@TYPE='" + relativeMediaRepo + "']" + "[PRODUCT = '" + objDataItem.PackageName + "']" + "[RELEASE_VERSION = '" + objDataItem.Version + "']" +
                                                                 "/DETAILSFILE";
             string strInfoFile = Constants.DETAILS_INFO_FILENAME;
-            XmlNode dlocNode = mainXmlDocument.SelectSingleNode(dloclocXPath);
+            XmlNode dlocNode = mainXmlDocument.SelectSingleNode(downloadLocationXPath);
             XmlNode detailsFileNode = mainXmlDocument.SelectSingleNode(detailsFileXpath);
             if (detailsFileNode != null && !string.IsNullOrEmpty(detailsFileNode.InnerText))
             {
@@ -623,8 +619,8 @@ namespace SyreRen
                     }
                     if (!string.IsNullOrEmpty(url))
                     {
-                        int indexofdoubleback = url.LastIndexOf("/") + 1;
-                        string strProductsInfoPath = url.Substring(0, indexofdoubleback) + strInfoFile + url.Substring(indexofdoubleback, url.Length - indexofdoubleback);
+                        int indexAfterLastSlash = url.LastIndexOf("/") + 1;
+                        string strProductsInfoPath = url.Substring(0, indexAfterLastSlash) + strInfoFile + url.Substring(indexAfterLastSlash, url.Length - indexAfterLastSlash);
                         System.Diagnostics.Process.Start(strProductsInfoPath, "");
                         bHyperlinkClickHandled = true;
                     }
@@ -709,9 +705,9 @@ namespace SyreRen
         {
             string silentInifile = ""; 
             string silentInifileAlt = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sMediaFolder), Constants.SILENT_INI_NAME);
-            bool bSilentInifileAltfn = System.IO.File.Exists(silentInifileAlt);
+            bool bSilentInifileAltExists = System.IO.File.Exists(silentInifileAlt);
 
-            if (bSilentInstallForLocalMedia && bSilentInifileAltfn)
+            if (bSilentInstallForLocalMedia && bSilentInifileAltExists)
             {
                 silentInifile = silentInifileAlt;
             }
@@ -759,7 +755,7 @@ namespace SyreRen
             int ind = displayName.IndexOf("(17.2)");
             if (ind == -1)
             {
-                displayName = displayName.Substring(0).Trim();
+                displayName = displayName.Trim();
             }
             else
             {
