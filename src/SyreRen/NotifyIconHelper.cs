@@ -19,9 +19,9 @@ namespace SyreRen
         private NotifyIcon objNotifyIcon;
         private ContextMenu objContextMenu;
         private System.ComponentModel.IContainer refContainer;
-        private MenuItem objMenuItem1;
-        private MenuItem objMenuItem2;
-        private MenuItem objMenuItem3;
+        private MenuItem exitMenuItem;
+        private MenuItem launchMenuItem;
+        private MenuItem viewLogMenuItem;
 
         private static NotifyIconHelper instance;
         private List<UpdateInfo> updateInfoList;
@@ -49,28 +49,28 @@ namespace SyreRen
             objNotifyIcon = new NotifyIcon(refContainer);
             objContextMenu = new ContextMenu();
 
-            objMenuItem1 = new MenuItem();
-            objMenuItem1.Index = 0;
-            objMenuItem1.Text = "Exit";
-            objMenuItem1.Click += new EventHandler(this.objMenuItem1_Click);
+            exitMenuItem = new MenuItem();
+            exitMenuItem.Index = 0;
+            exitMenuItem.Text = "Exit";
+            exitMenuItem.Click += new EventHandler(this.exitMenuItem_Click);
 
-            objMenuItem2 = new MenuItem();
-            objMenuItem2.Index = 1;
-            objMenuItem2.Text = "Launch Download Manager";
-            objMenuItem2.Click += new EventHandler(this.objMenuItem2_Click);
+            launchMenuItem = new MenuItem();
+            launchMenuItem.Index = 1;
+            launchMenuItem.Text = "Launch Download Manager";
+            launchMenuItem.Click += new EventHandler(this.launchMenuItem_Click);
 
-            objMenuItem3 = new MenuItem();
-            objMenuItem3.Index = 2;
-            objMenuItem3.Text = "View log";
-            objMenuItem3.Click += new EventHandler(this.objMenuItem3_Click);
+            viewLogMenuItem = new MenuItem();
+            viewLogMenuItem.Index = 2;
+            viewLogMenuItem.Text = "View log";
+            viewLogMenuItem.Click += new EventHandler(this.viewLogMenuItem_Click);
 
-            objContextMenu.MenuItems.AddRange(new MenuItem[] { objMenuItem1, objMenuItem2, objMenuItem3 });
+            objContextMenu.MenuItems.AddRange(new MenuItem[] { exitMenuItem, launchMenuItem, viewLogMenuItem });
 
             objNotifyIcon.Icon = downloadManager.Properties.Resources.Default;
             objNotifyIcon.ContextMenu = objContextMenu;
             objNotifyIcon.Visible = true;
 
-            objNotifyIcon.DoubleClick += new EventHandler(this.notifyIcon1_DoubleClick);
+            objNotifyIcon.DoubleClick += new EventHandler(this.objNotifyIcon_DoubleClick);
             updateInfoList = new List<UpdateInfo>();
             updateDownloadList = new List<UpdateDownloadInfo>();
 
@@ -104,7 +104,7 @@ namespace SyreRen
             }
         }
 
-        private void objMenuItem1_Click(object Sender, EventArgs e)
+        private void exitMenuItem_Click(object Sender, EventArgs e)
         {
             if (NotifyIconExitContextMenuClick != null)
                 this.NotifyIconExitContextMenuClick();
@@ -118,7 +118,7 @@ namespace SyreRen
                 NotifyIconClosedEvent();
         }
 
-        private void notifyIcon1_DoubleClick(object Sender, EventArgs e)
+        private void objNotifyIcon_DoubleClick(object Sender, EventArgs e)
         {
             GlobalVariables.bLaunchedInNotificationMode = false;
             string strMainWindowTitle = "SyreRen";
@@ -152,7 +152,7 @@ namespace SyreRen
             }
         }
 
-        private void objMenuItem2_Click(object Sender, EventArgs e)
+        private void launchMenuItem_Click(object Sender, EventArgs e)
         {
             GlobalVariables.bLaunchedInNotificationMode = false;
             string strMainWindowTitle = "SyreRen";
@@ -163,7 +163,7 @@ namespace SyreRen
             }
         }
 
-        private void objMenuItem3_Click(object Sender, EventArgs e)
+        private void viewLogMenuItem_Click(object Sender, EventArgs e)
         {
             LaunchLogFile();
         }
@@ -310,9 +310,9 @@ namespace SyreRen
                                         else
                                         {
                                             Logger.WriteToLog("Update is already downloaded.");
-                                            string strXPath3 = "//repository[@type='server']/MEDIA" + "[@TYPE='" + Constants.MEDIATYPE_HOTFIX + "']" + "[GUID='" + strProductGuid + "' and MEDIASTATUS='" + "LIVE" + "']"
+                                            string strDownloadLocationPath = "//repository[@type='server']/MEDIA" + "[@TYPE='" + Constants.MEDIATYPE_HOTFIX + "']" + "[GUID='" + strProductGuid + "' and MEDIASTATUS='" + "LIVE" + "']"
                                                        + "/" + "DOWNLOADLOCATION";
-                                            string strDownloadLocation = argMainXmlDoc.SelectSingleNode(strXPath3).InnerText;
+                                            string strDownloadLocation = argMainXmlDoc.SelectSingleNode(strDownloadLocationPath).InnerText;
                                             UpdateDownloadInfo objDwnInfo = new UpdateDownloadInfo();
                                             objDwnInfo.InstallGuid = strProductGuid;
                                             objDwnInfo.DownloadLocation = strDownloadLocation;

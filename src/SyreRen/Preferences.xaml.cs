@@ -454,39 +454,39 @@ namespace SyreRen
                     if (installedCulture.ThreeLetterWindowsLanguageName.ToUpper() != "ENU")
                     {
                         Logger.WriteToLog("Reading task details from xml");
-                        string localTaskFilePath1 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SchDwmTaskExport.xml");
-                        if (File.Exists(localTaskFilePath1))
+                        string exportedTaskFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SchDwmTaskExport.xml");
+                        if (File.Exists(exportedTaskFilePath))
                         {
                             Logger.WriteToLog("Deleting exported task file");
-                            File.SetAttributes(localTaskFilePath1, FileAttributes.Normal);
-                            File.Delete(localTaskFilePath1);
+                            File.SetAttributes(exportedTaskFilePath, FileAttributes.Normal);
+                            File.Delete(exportedTaskFilePath);
                         }
                         Logger.WriteToLog("Exporting task");
                         string sUserName = WindowsIdentity.GetCurrent().Name;
                         sUserName = sUserName.IndexOf("\\") == -1 ? sUserName : sUserName.Substring((sUserName.IndexOf("\\") + 1));
 
                         string strTaskname = Constants.UPDATE_TASK_NAME + "_" + sUserName;
-                        string strSchtasks = "/query /XML /TN \"" + strTaskname + "\" >> \"" + localTaskFilePath1 + "\"";
+                        string strSchtasks = "/query /XML /TN \"" + strTaskname + "\" >> \"" + exportedTaskFilePath + "\"";
 
-                        Process p1 = new Process();
-                        p1.StartInfo.FileName = "cmd.exe";
-                        p1.StartInfo.Arguments = "/c schtasks.exe" + strSchtasks;
-                        p1.StartInfo.UseShellExecute = false;
-                        p1.StartInfo.RedirectStandardOutput = true;
-                        p1.StartInfo.RedirectStandardError = true;
-                        p1.StartInfo.CreateNoWindow = true;
-                        p1.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                        p1.Start();
-                        p1.WaitForExit();
-                        p1.Dispose();
+                        Process schtasksProcess = new Process();
+                        schtasksProcess.StartInfo.FileName = "cmd.exe";
+                        schtasksProcess.StartInfo.Arguments = "/c schtasks.exe" + strSchtasks;
+                        schtasksProcess.StartInfo.UseShellExecute = false;
+                        schtasksProcess.StartInfo.RedirectStandardOutput = true;
+                        schtasksProcess.StartInfo.RedirectStandardError = true;
+                        schtasksProcess.StartInfo.CreateNoWindow = true;
+                        schtasksProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                        schtasksProcess.Start();
+                        schtasksProcess.WaitForExit();
+                        schtasksProcess.Dispose();
 
                         Logger.WriteToLog("Task Exported");
-                        if (File.Exists(localTaskFilePath1))
+                        if (File.Exists(exportedTaskFilePath))
                         {
                             XmlDocument doc = new XmlDocument();
                             Logger.WriteToLog("Reading task stream");
                             XmlTextReader reader;
-                            using (StreamReader stream = new StreamReader(localTaskFilePath1, true))
+                            using (StreamReader stream = new StreamReader(exportedTaskFilePath, true))
                             {
                                 reader = new XmlTextReader(stream);
                                 reader.DtdProcessing = DtdProcessing.Ignore;
@@ -527,11 +527,11 @@ namespace SyreRen
                             }
 
                         }
-                        if (File.Exists(localTaskFilePath1))
+                        if (File.Exists(exportedTaskFilePath))
                         {
                             Logger.WriteToLog("Deleting exported task file");
-                            File.SetAttributes(localTaskFilePath1, FileAttributes.Normal);
-                            File.Delete(localTaskFilePath1);
+                            File.SetAttributes(exportedTaskFilePath, FileAttributes.Normal);
+                            File.Delete(exportedTaskFilePath);
                         }
                     }
                     else
@@ -541,19 +541,18 @@ namespace SyreRen
                         sUserName = sUserName.IndexOf("\\") == -1 ? sUserName : sUserName.Substring((sUserName.IndexOf("\\") + 1));
                         string strTaskname = Constants.UPDATE_TASK_NAME + "_" + sUserName;
                         string strSchtasks = "/query /v /fo LIST /tn \"" + strTaskname + "\"";
-                        Process p1 = new Process();
-                        p1.StartInfo.FileName = "cmd.exe";
-                        p1.StartInfo.Arguments = "/c schtasks.exe" + strSchtasks;
-                        p1.StartInfo.UseShellExecute = false;
-                        p1.StartInfo.RedirectStandardOutput = true;
-                        p1.StartInfo.RedirectStandardError = true;
-                        p1.StartInfo.CreateNoWindow = true;
-                        p1.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                        p1.Start();
-                        p1.WaitForExit();
-                        string output = p1.StandardOutput.ReadToEnd();
-                        p1.Dispose();
-                        List<String> taskOutput = new List<String>();
+                        Process schtasksProcess = new Process();
+                        schtasksProcess.StartInfo.FileName = "cmd.exe";
+                        schtasksProcess.StartInfo.Arguments = "/c schtasks.exe" + strSchtasks;
+                        schtasksProcess.StartInfo.UseShellExecute = false;
+                        schtasksProcess.StartInfo.RedirectStandardOutput = true;
+                        schtasksProcess.StartInfo.RedirectStandardError = true;
+                        schtasksProcess.StartInfo.CreateNoWindow = true;
+                        schtasksProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                        schtasksProcess.Start();
+                        schtasksProcess.WaitForExit();
+                        string output = schtasksProcess.StandardOutput.ReadToEnd();
+                        schtasksProcess.Dispose();
                         string[] strLines = output.Split(new string[] { "\r\n" }, StringSplitOptions.None);
                         Dictionary<String, String> taskDictionary = new Dictionary<String, String>();
                         for (int i = 0; i < strLines.Length; i++)
@@ -794,9 +793,6 @@ namespace SyreRen
         private void close_click(object sender, RoutedEventArgs e)
         {
 
-            System.ComponentModel.CancelEventArgs cancel = new System.ComponentModel.CancelEventArgs();
-            cancel.Cancel = true;
-
             this.Hide();
 
         }
@@ -856,7 +852,6 @@ namespace SyreRen
                 string selectedPath = fd.SelectedPath;
                 if (System.IO.Directory.Exists(selectedPath))
                 {
-                    ProcessStartInfo startInfo = new ProcessStartInfo();
                     if (Utilities.CheckIfDirectoriesAreSame(strLocalCache, selectedPath))
                     {
                         return;
@@ -874,11 +869,11 @@ namespace SyreRen
                             System.IO.Directory.CreateDirectory(selectedPath);
                             ValidateNewRepository(selectedPath);
                         }
-                        catch (Exception except1)
+                        catch (Exception exception)
                         {
                             DMMessageBox.Show("Unable to create a directory. Please check if sufficient permissions are available.",
                                 Constants.MESSAGEBOX_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Error, true);
-                            Logger.WriteToLog("HandleBrowseButtonClickEvent: " + except1.Message);
+                            Logger.WriteToLog("HandleBrowseButtonClickEvent: " + exception.Message);
 
                         }
 
@@ -900,8 +895,6 @@ namespace SyreRen
             {
                 ReleaseDataItem dataItem = PrefInstReleaseList[i];
                 String packageName = dataItem.PackageName;
-                String GUID = dataItem.GUID;
-
                 createInstChkbox(packageName, dataItem.Version);
 
             }
@@ -960,7 +953,7 @@ namespace SyreRen
 
             CheckBox checkbox = sender as CheckBox;
 
-            String strTitle = checkbox.Content.ToString(); ;
+            String strTitle = checkbox.Content.ToString();
 
             String sGUID = getGuidfromProductName(strTitle);
 
@@ -987,7 +980,7 @@ namespace SyreRen
 
             CheckBox checkbox = sender as CheckBox;
 
-            String strTitle = checkbox.Content.ToString(); ;
+            String strTitle = checkbox.Content.ToString();
 
             String sGUID = getGuidfromProductName(strTitle);
 
@@ -1036,11 +1029,11 @@ namespace SyreRen
                         Directory.CreateDirectory(newLocalRepository);
                         bIsNewFolderCreated = true;
                     }
-                    catch (Exception except1)
+                    catch (Exception exception)
                     {
                         DMMessageBox.Show("Unable to create a directory. Please check if sufficient permissions are available.",
                             Constants.MESSAGEBOX_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Error, true);
-                        Logger.WriteToLog("ValidateNewRepository: " + except1.Message);
+                        Logger.WriteToLog("ValidateNewRepository: " + exception.Message);
                         txtCachePath.Text = strLocalCache;
 
                         return;
@@ -1238,7 +1231,6 @@ namespace SyreRen
 
         private void btnUpdate_Click(object sender, RoutedEventArgs e)
         {
-            objAuthWindowinPref = null;
             objAuthWindowinPref = new AuthWindow();
             objAuthWindowinPref.CredSave.Visibility = Visibility.Collapsed;
             objAuthWindowinPref.CredSave.IsChecked = true;
@@ -1333,9 +1325,9 @@ namespace SyreRen
             var tasks = new List<IRegisteredTask>();
             var folder = service.GetFolder(@"\");
 
-            GetData(folder, tasks);
+            CollectTasks(folder, tasks);
 
-            travrseList(tasks);
+            traverseList(tasks);
             if (taskExists)
             {
 
@@ -1353,7 +1345,7 @@ namespace SyreRen
             Marshal.ReleaseComObject(folder);
 
         }
-        void travrseList(List<IRegisteredTask> tasks)
+        void traverseList(List<IRegisteredTask> tasks)
         {
 
 
@@ -1391,7 +1383,7 @@ namespace SyreRen
 
         }
 
-        private void GetData(ITaskFolder folder, List<IRegisteredTask> tasks)
+        private void CollectTasks(ITaskFolder folder, List<IRegisteredTask> tasks)
         {
 
             foreach (IRegisteredTask t in folder.GetTasks(1))
@@ -1399,7 +1391,7 @@ namespace SyreRen
                 tasks.Add(t);
             }
             foreach (ITaskFolder f in folder.GetFolders(1))
-                GetData(f, tasks);
+                CollectTasks(f, tasks);
         }
 
 
@@ -1450,20 +1442,20 @@ namespace SyreRen
             {
                 string sUserName = WindowsIdentity.GetCurrent().Name;
                 sUserName = sUserName.IndexOf("\\") == -1 ? sUserName : sUserName.Substring((sUserName.IndexOf("\\") + 1));
-                String arg1 = "/Create /TN \"" + Constants.UPDATE_TASK_NAME + "_" + sUserName + "\" /xml ";
+                String strSchtasksArgs = "/Create /TN \"" + Constants.UPDATE_TASK_NAME + "_" + sUserName + "\" /xml ";
                
                 if (CreateXmlForScheduledTask())
                 {
                     string sSpecialFolderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-                    arg1 = arg1 + "\"" + Path.Combine(sSpecialFolderPath, "SchTask.xml");
+                    strSchtasksArgs = strSchtasksArgs + "\"" + Path.Combine(sSpecialFolderPath, "SchTask.xml");
                    
                     if (Utilities.IsUserAdministratorOnMachine())
                     {
-                        Utilities.StartProcessWithUAC("SCHTASKS.exe", arg1, true);
+                        Utilities.StartProcessWithUAC("SCHTASKS.exe", strSchtasksArgs, true);
                     }
                     else
                     {
-                        Utilities.StartProcess("SCHTASKS.exe", arg1, true);
+                        Utilities.StartProcess("SCHTASKS.exe", strSchtasksArgs, true);
                     }
                 }
                 else
@@ -1472,9 +1464,9 @@ namespace SyreRen
                 }
               
             }
-            catch (Exception except1)
+            catch (Exception exception)
             {
-                DMMessageBox.Show(except1.Message, Constants.MESSAGEBOX_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Error, true);
+                DMMessageBox.Show(exception.Message, Constants.MESSAGEBOX_TITLE, DMMessageBoxButton.OK, DMMessageBoxImage.Error, true);
             }
             finally
             {
@@ -1522,7 +1514,6 @@ namespace SyreRen
         {
 
             string content = string.Empty;
-            string[] strings = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceNames();
             using (Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("downloadManager.Taskedit.bat"))
             {
                 using (StreamReader sr = new StreamReader(stream))
@@ -1608,9 +1599,6 @@ namespace SyreRen
                         daysOfWeek.AppendChild(satEle);
                     }
 
-                    String userName = WindowsIdentity.GetCurrent().Name;
-                    String hostname = Environment.MachineName;
-
                     if (!Utilities.IsUserAdministratorOnMachine())
                     {
                         XmlNode scopeNode = doc.SelectSingleNode("//RunLevel");
@@ -1657,9 +1645,7 @@ namespace SyreRen
                 myAttr.Value = "http://schemas.microsoft.com/windows/2004/02/mit/task";
                 doc.DocumentElement.Attributes.Append(myAttr);
 
-                string sSpecialFolderPath1 = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-
-                doc.Save(Path.Combine(sSpecialFolderPath1, "SchTask.xml"));
+                doc.Save(xmlfilepath);
             }
             catch (Exception ex)
             {
@@ -2110,12 +2096,9 @@ namespace SyreRen
             {
                 ReleaseDataItem dataItem = PrefInstReleaseList[i];
 
-                String packageName = dataItem.PackageName;
                 GUID = dataItem.GUID;
 
-                String strRelease = "strRelease" + i;
-
-                String notifyValue = GetOrCreateRegistryValue(GUID, "0", RegistryValueKind.String, Regist_notifyKey);
+                GetOrCreateRegistryValue(GUID, "0", RegistryValueKind.String, Regist_notifyKey);
 
             }
 
