@@ -73,7 +73,7 @@ namespace SyreRen
             this.productGraphicsTimer.Tick += new EventHandler(ChangeProductGraphics);
             this.productGraphicsTimer.Interval = new TimeSpan(0, 0, GlobalVariables.ProductGraphicsTimer);
             this.productGraphicsTimer.Start();
-            Product_Graphics.Source = (BitmapImage)(GlobalVariables.productGraphics[GlobalVariables.ProductGraphicsIndex++]);
+            Product_Graphics.Source = GlobalVariables.productGraphics[GlobalVariables.ProductGraphicsIndex++];
 
             DownloadingDescTextHeader.Text = GlobalVariables.productDescHeader[GlobalVariables.ProductTextIndex];
             DownloadingDescText.Text = GlobalVariables.productDescText[GlobalVariables.ProductTextIndex++];
@@ -116,7 +116,7 @@ namespace SyreRen
             {
                 GlobalVariables.ProductTextIndex = 0;
             }
-            Product_Graphics.Source = (BitmapImage)(GlobalVariables.productGraphics[GlobalVariables.ProductGraphicsIndex++]);
+            Product_Graphics.Source = GlobalVariables.productGraphics[GlobalVariables.ProductGraphicsIndex++];
 
             DownloadingDescTextHeader.Text = GlobalVariables.productDescHeader[GlobalVariables.ProductTextIndex];
             DownloadingDescText.Text = GlobalVariables.productDescText[GlobalVariables.ProductTextIndex++];
@@ -130,10 +130,10 @@ namespace SyreRen
 
                 this.productGraphicsTimer.Stop();
 
-                InstallingWindow installers = new InstallingWindow();
+                InstallingWindow installingWindow = new InstallingWindow();
                 try
                 {
-                    installers.Show();
+                    installingWindow.Show();
                 }
                 catch (Exception ex)
                 {
@@ -343,10 +343,10 @@ namespace SyreRen
                             {
                                 if (Directory.Exists(localPath))
                                 {
-                                    foreach (var Filelist in mediaFiles)
+                                    foreach (var mediaFile in mediaFiles)
                                     {
-                                        Uri dratatiaDownloadedFiles = new Uri(Filelist.FILEURL);
-                                        string downloadedPath = System.IO.Path.Combine(localCachePath + dratatiaMediaPath, Path.GetFileName(dratatiaDownloadedFiles.LocalPath));
+                                        Uri fileUri = new Uri(mediaFile.FILEURL);
+                                        string downloadedPath = System.IO.Path.Combine(localCachePath + dratatiaMediaPath, Path.GetFileName(fileUri.LocalPath));
 
                                         File.Exists(downloadedPath);
                                     }
@@ -359,7 +359,7 @@ namespace SyreRen
                                 bool isPresent = false;
                                 for (int count = 0; count < listToDownload.Count; count++)
                                 {
-                                    MediaInfo media = (MediaInfo)listToDownload[count];
+                                    MediaInfo media = listToDownload[count];
                                     if ((media.MEDIANAME == dratatiaLiteMedia.MEDIANAME) &&
                                         (media.MEDIAVERSION == dratatiaLiteMedia.MEDIAVERSION) &&
                                         (media.MEDIATYPE == dratatiaLiteMedia.MEDIATYPE))
@@ -411,7 +411,7 @@ namespace SyreRen
             }
             catch (Exception exp)
             {
-                Logger.WriteToLog("Exception occured while starting downloading.." + exp.Message.ToString());
+                Logger.WriteToLog("Exception occured while starting downloading.." + exp.Message);
                 Environment.Exit(0);
                 Application.Current.Shutdown();
             }

@@ -40,10 +40,6 @@ namespace SyreRen
         /// </summary>
         private object _lockObject = new object();
 
-        /// <summary>
-        /// Defines the _lockObject1
-        /// </summary>
-        private object _lockObject1 = new object();
         #region Weak Events
         /// <summary>
         /// Occurs when MediaDownloadCompleted
@@ -110,7 +106,6 @@ namespace SyreRen
         /// </summary>
         public void StartDownload()
         {
-            int i = 0;
             int threadsCount = 0;
 
             lock (_lockObject)
@@ -135,24 +130,19 @@ namespace SyreRen
             {
                 lock (_lockObject)
                 {
-                    for (int ii = 0; ii < threads.Count; ii++)
+                    for (int i = 0; i < threads.Count; i++)
                     {
-                        Thread childthread = threads[ii];
+                        Thread childthread = threads[i];
                         if (childthread.ThreadState == ThreadState.Unstarted)
                         {
-                            lock (_lockObject)
-                            {
-                                childthread.Start();
-                                _activeDownloadCount++;
-                            }
+                            childthread.Start();
+                            _activeDownloadCount++;
                         }
 
                         if (_activeDownloadCount == NumberOfParallelDownloaders)
                         {
                             return;
                         }
-
-                        i++;
                     }
                 }
             }
@@ -216,21 +206,21 @@ namespace SyreRen
             lock (_lockObject)
             {
                 _activeDownloadCount--;
-                int thrIndex = threads.IndexOf(thread);
-                if (thrIndex >= 0)
+                int threadIndex = threads.IndexOf(thread);
+                if (threadIndex >= 0)
                 {
                     threads.Remove(thread);
                     FileDownloader stoppedDownloader = fileDownloaders.Find(eachDownloader => eachDownloader.URLANDCHECKSUM.FILEURL == thread.Name);
                     ThreadStart threadstart = new ThreadStart(stoppedDownloader.StartDownload);
                     thread = new Thread(threadstart);
                     thread.Name = stoppedDownloader.URLANDCHECKSUM.FILEURL;
-                    threads.Insert(thrIndex, thread);
+                    threads.Insert(threadIndex, thread);
                     stoppedDownloader.IsExceptionOccured = false; 
                     isExceptionOccured = true;
                     if (ExceptionOccured != null)
                     {
-                        var HandlerList = ExceptionOccured.GetInvocationList();
-                        foreach (var handler in HandlerList)
+                        var handlerList = ExceptionOccured.GetInvocationList();
+                        foreach (var handler in handlerList)
                         {
                             var handlerExceptionOccured = (ExceptionOccured)handler;
                             handlerExceptionOccured.BeginInvoke(notStartedOrInterruptedDownloads, errorMessage, errorStatusCode, null, null);

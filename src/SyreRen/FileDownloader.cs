@@ -10,7 +10,7 @@ namespace SyreRen
     /// </summary>
     public class FileDownloader
     {
-        AutoResetEvent waitRun_m = new AutoResetEvent(false);
+        AutoResetEvent waitRunEvent = new AutoResetEvent(false);
 
         /// <summary>
         /// Defines the urlAndChecksum
@@ -73,14 +73,14 @@ namespace SyreRen
         private ConfirmationResponse userResponse;
 
         /// <summary>
-        /// Defines the strResponse
+        /// Defines the responseStream
         /// </summary>
-        private Stream strResponse;
+        private Stream responseStream;
 
         /// <summary>
-        /// Defines the strLocal
+        /// Defines the localFileStream
         /// </summary>
-        private Stream strLocal;
+        private Stream localFileStream;
 
         /// <summary>
         /// Defines the skipfinallyIfFileExists
@@ -235,45 +235,44 @@ namespace SyreRen
 
                         downloadReq.ConnectionGroupName = mediaName;
                         downloadReq.UseDefaultCredentials = true;
-                        Random randomNo1 = new Random();
-                        Random randomNo2 = new Random();
-                        int rNo1 = randomNo1.Next(10, 50);
-                        Thread.Sleep(40 * rNo1);
-                        using (HttpWebResponse http_response = (HttpWebResponse)downloadReq.GetResponse())
+                        Random random = new Random();
+                        int randomDelay = random.Next(10, 50);
+                        Thread.Sleep(40 * randomDelay);
+                        using (HttpWebResponse httpResponse = (HttpWebResponse)downloadReq.GetResponse())
                         {
-                            Logger.WriteToLog(downloadReq.Address.ToString() + " Status is " + http_response.StatusCode.ToString());
+                            Logger.WriteToLog(downloadReq.Address.ToString() + " Status is " + httpResponse.StatusCode.ToString());
 
                             Logger.WriteToLog("Starting download of "
                                 + fileNameFromURL + "   Attempt no "
-                                + fileIntegrityAttemptNumber + " DataSize is " + http_response.ContentLength);
+                                + fileIntegrityAttemptNumber + " DataSize is " + httpResponse.ContentLength);
 
-                            strResponse = http_response.GetResponseStream();
-                            strLocal = File.Create(filepath);
+                            responseStream = httpResponse.GetResponseStream();
+                            localFileStream = File.Create(filepath);
 
-                            while ((readsize = strResponse.Read(buffer, 0, buffer.Length)) > 0)
+                            while ((readsize = responseStream.Read(buffer, 0, buffer.Length)) > 0)
                             {
                                 if (isPaused == true)
                                 {
                                     Logger.WriteToLog(this.mediaName);
-                                    waitRun_m.WaitOne();
+                                    waitRunEvent.WaitOne();
                                 }
                                 if (isCanceled)
                                 {
                                     Logger.WriteToLog("Before Cancel :: Concurrent connections = " + downloadReq.ServicePoint.CurrentConnections);
 
-                                    http_response.Close();
+                                    httpResponse.Close();
                                     downloadReq.ServicePoint.CloseConnectionGroup(mediaName);
                                     Logger.WriteToLog("After Cancel :: Concurrent connections = " + downloadReq.ServicePoint.CurrentConnections);
                                     return;
                                 }
-                                strLocal.Write(buffer, 0, readsize);
+                                localFileStream.Write(buffer, 0, readsize);
 
                                 //Telling Progress Bool the amount of data downloaded
 
                                 UpdateProgessCallback(this.mediaName, readsize);
 
                             }
-                            http_response.Close();
+                            httpResponse.Close();
                         }
                     }
                     #region catch block for web exceptions
@@ -283,35 +282,35 @@ namespace SyreRen
                         if (webEx.Status == WebExceptionStatus.NameResolutionFailure)
                         {
                             this.isExceptionOccured = true;
-                            string eror = "Download server threw a NOT FOUND exception for the url:\n" +
+                            string errorMessage = "Download server threw a NOT FOUND exception for the url:\n" +
                                                 urlAndChecksum.FILEURL + "\n" +
                                                 "Verify that the server is up and running.";
-                            Logger.WriteToLog(eror);
+                            Logger.WriteToLog(errorMessage);
                             Logger.WriteToLog(webEx.Message);
                         }
                         else if (webEx.Status == WebExceptionStatus.Timeout)
                         {
                             this.isExceptionOccured = true;
-                            string eror = "Download server threw Timeout exception for the url:\n" +
+                            string errorMessage = "Download server threw Timeout exception for the url:\n" +
                                                 urlAndChecksum.FILEURL + "\n" +
                                                 "Verify that the server is up and running.";
-                            Logger.WriteToLog(eror);
+                            Logger.WriteToLog(errorMessage);
                             Logger.WriteToLog(webEx.Message);
                         }
                         else if (webEx.Status == WebExceptionStatus.ProtocolError)
                         {
                             this.isExceptionOccured = true;
-                            string eror = "Download server threw ProtocolError exception for the url:\n" +
+                            string errorMessage = "Download server threw ProtocolError exception for the url:\n" +
                                                 urlAndChecksum.FILEURL + "\n" +
                                                 "Verify that the server is up and running.";
-                            Logger.WriteToLog(eror);
+                            Logger.WriteToLog(errorMessage);
                             Logger.WriteToLog(webEx.Message);
                         }
                         else
                         {
                             this.isExceptionOccured = true;
-                            string eror = "Download server threw an generic exception for the url:\n" + urlAndChecksum.FILEURL;
-                            Logger.WriteToLog(eror);
+                            string errorMessage = "Download server threw an generic exception for the url:\n" + urlAndChecksum.FILEURL;
+                            Logger.WriteToLog(errorMessage);
                             Logger.WriteToLog(webEx.Message);
                         }
                     }
@@ -337,14 +336,14 @@ namespace SyreRen
                         {
                             #region finally block to check file integrity and raise download completed callback
                             Logger.WriteToLog("File download completed without any errors. Url = " + urlAndChecksum.FILEURL);
-                            if (strResponse != null)
-                                strResponse.Close();
-                            if (strLocal != null)
+                            if (responseStream != null)
+                                responseStream.Close();
+                            if (localFileStream != null)
                             {
-                                if (strLocal.CanRead)
-                                    dataSize = strLocal.Length;
-                                if (strLocal.CanWrite)
-                                    strLocal.Close();
+                                if (localFileStream.CanRead)
+                                    dataSize = localFileStream.Length;
+                                if (localFileStream.CanWrite)
+                                    localFileStream.Close();
                             }
 
                             //cancelling download
@@ -390,13 +389,13 @@ namespace SyreRen
                         #region if an exception occured
                         {
                             Logger.WriteToLog("An exception occured when downloading file : " + urlAndChecksum.FILEURL);
-                            if (strLocal != null && strLocal.CanRead)
+                            if (localFileStream != null && localFileStream.CanRead)
                             {
-                                dataSize = strLocal.Length;
+                                dataSize = localFileStream.Length;
                                 UpdateProgessCallback(this.mediaName, dataSize * (-1));
                             }
-                            if (strLocal != null && strLocal.CanWrite)
-                                strLocal.Close();
+                            if (localFileStream != null && localFileStream.CanWrite)
+                                localFileStream.Close();
                             if (File.Exists(filepath))
                             {
                                 File.Delete(filepath);
@@ -444,7 +443,7 @@ namespace SyreRen
             if (this.isPaused && this.mediaName==resumedMedia.MediaName)
             {
                 this.isPaused = false;
-                waitRun_m.Set();
+                waitRunEvent.Set();
             }
         }
         #endregion
@@ -460,7 +459,7 @@ namespace SyreRen
             {
                 isCanceled = true;
                 if(isPaused)
-                    waitRun_m.Set();
+                    waitRunEvent.Set();
             }
         }
         #endregion

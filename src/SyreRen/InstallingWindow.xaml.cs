@@ -128,7 +128,7 @@ namespace SyreRen
             ProgressContentTimer.Tick += new EventHandler(ChangeProgressContent);
             ProgressContentTimer.Interval = new TimeSpan(0, 0, GlobalVariables.ProductContentTimer);
 
-            Product_Graphics.Source = (System.Windows.Media.ImageSource)GlobalVariables.productGraphics[GlobalVariables.ProductGraphicsIndex++];
+            Product_Graphics.Source = GlobalVariables.productGraphics[GlobalVariables.ProductGraphicsIndex++];
             InstallingDescTextHeader.Text = GlobalVariables.productDescHeader[GlobalVariables.ProductTextIndex];
             InstallingDescText.Text = GlobalVariables.productDescText[GlobalVariables.ProductTextIndex++];
             this.MouseDown += new System.Windows.Input.MouseButtonEventHandler(Window_MouseDown);
@@ -394,7 +394,7 @@ namespace SyreRen
             if (GlobalVariables.ProductTextIndex >= GlobalVariables.ProductTextIndexMax)
                 GlobalVariables.ProductTextIndex = 0;
 
-            Product_Graphics.Source = (System.Windows.Media.ImageSource)GlobalVariables.productGraphics[GlobalVariables.ProductGraphicsIndex++];
+            Product_Graphics.Source = GlobalVariables.productGraphics[GlobalVariables.ProductGraphicsIndex++];
             InstallingDescTextHeader.Text = GlobalVariables.productDescHeader[GlobalVariables.ProductTextIndex];
             InstallingDescText.Text = GlobalVariables.productDescText[GlobalVariables.ProductTextIndex++];
         }

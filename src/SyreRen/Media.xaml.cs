@@ -16,7 +16,6 @@ namespace SyreRen
         #region Fields
         private IList<FileDownloader> downloaders = new List<FileDownloader>();
         private FileDownloadController controller = new FileDownloadController();
-        private object _lockObjectLocker = new object();
         private object _lockObject = new object();
         private event PauseMediaDownload _pauseMediaDownload;
         public event PauseMediaDownload OnPauseMediaDownload { add { _pauseMediaDownload += value; } remove { _pauseMediaDownload -= value; } }
@@ -47,7 +46,7 @@ namespace SyreRen
         public bool isActive;
         public DateTime mediaStartTime;
         private bool installAfterDownload;
-        int n = 0;
+        int estimateIndex = 0;
         double dAvgEstimatedTime = 0;
         int iEstimateTimeQ = 0;
         int iEstimateTimeR = 0;
@@ -302,7 +301,7 @@ namespace SyreRen
                 if (BytesDownloaded <= 0)
                     BytesDownloaded = 1;
 
-                int downloadPercentege = (int)Math.Ceiling(((BytesDownloaded * 100.0)) / TotalBytesToBeDownloaded);
+                int downloadPercentage = (int)Math.Ceiling(((BytesDownloaded * 100.0)) / TotalBytesToBeDownloaded);
                 if (_mediaProgressUpdate != null)
                     this._mediaProgressUpdate(mediaName, bytesDownloaded);
 
@@ -326,33 +325,33 @@ namespace SyreRen
                     suffix = " MB";
                 }
 
-                long currentDataDwonloaded = BytesDownloaded / divisor;
-                long totalDataDwonload = TotalBytesToBeDownloaded / divisor;
+                long currentDataDownloaded = BytesDownloaded / divisor;
+                long totalDataDownload = TotalBytesToBeDownloaded / divisor;
 
-                if (downloadPercentege <= 100)
-                    pbFileDownloadStatus.Value = downloadPercentege;
+                if (downloadPercentage <= 100)
+                    pbFileDownloadStatus.Value = downloadPercentage;
 
-                if (downloadPercentege <= 100 && downloadPercentege >= 0)
+                if (downloadPercentage <= 100 && downloadPercentage >= 0)
                 {
                     textBlock.Foreground = SystemColors.InfoTextBrush;
 
-                    textBlock.Text = downloadPercentege.ToString() + " %";
+                    textBlock.Text = downloadPercentage.ToString() + " %";
                 }
-                else if (downloadPercentege > 100)
+                else if (downloadPercentage > 100)
                 {
                     textBlock.Foreground = SystemColors.InfoTextBrush;
 
                     textBlock.Text = "100" + " %";
 
                 }
-                else if (downloadPercentege < 0)
+                else if (downloadPercentage < 0)
                 {
                     textBlock.Foreground = SystemColors.InfoTextBrush;
                     textBlock.Text = "0" + " %";
                 }
 
-                string strCurrentDataDownload = string.Format("{0:#,#.}", currentDataDwonloaded);
-                string strTotalDataDownload = string.Format("{0:#,#.}", totalDataDwonload);
+                string strCurrentDataDownload = string.Format("{0:#,#.}", currentDataDownloaded);
+                string strTotalDataDownload = string.Format("{0:#,#.}", totalDataDownload);
 
                 string sStarttime = this.MediaStartTime.ToString("d MMM yyy,HH:mm");
                 lblMediaStartTime.Content = "Download Started at " + sStarttime;
@@ -360,18 +359,17 @@ namespace SyreRen
                 lblDownloadInformation.Content = "Downloaded " + strCurrentDataDownload + suffix + " of " + strTotalDataDownload + suffix;
                 TimeSpan consumedTime = DateTime.Now - this.MediaStartTime;
                 TimeSpan estimateTotalTime = TimeSpan.FromSeconds((this.TotalBytesToBeDownloaded - this.BytesDownloaded) / (this.BytesDownloaded / consumedTime.TotalSeconds));
-                double esTime = estimateTotalTime.TotalSeconds;
                 double dSumEstimatedTime = 0;
 
-                    if (n < 4)
+                    if (estimateIndex < 4)
                     {
-                        dEstimatedTimeAry[n] = estimateTotalTime.TotalSeconds;
-                        n++;
+                        dEstimatedTimeAry[estimateIndex] = estimateTotalTime.TotalSeconds;
+                        estimateIndex++;
                     }
                     else
                     {
                         dEstimatedTimeAry[0] = estimateTotalTime.TotalSeconds;
-                        n = 1;
+                        estimateIndex = 1;
                     }
 
                 int count = 0;
@@ -399,7 +397,6 @@ namespace SyreRen
                      iEstimateTimeR = (int)((dAvgEstimatedTime % 3600) / 60);
 
                      string remainings = string.Format("{0:#,#.}", iEstimateTimeQ);
-                     string minutes = string.Format("{0:#,#.}", iEstimateTimeR);
                      string time = remainings + " Hr " + iEstimateTimeR + " Minutes";
                      lblMediaEstimatedTime.Content = time + " remaining";
                  }
@@ -409,13 +406,12 @@ namespace SyreRen
                          iEstimateTimeR = (int)(dAvgEstimatedTime % 60);
 
                     string remainings = string.Format("{0:#,#.}", iEstimateTimeQ);
-                    string seconds = string.Format("{0:#,#.}", iEstimateTimeR);
                     string time = remainings + " Minutes " + iEstimateTimeR + " Seconds";
                     lblMediaEstimatedTime.Content = time + " remaining";
                 }
                  else if(dAvgEstimatedTime<60 && dAvgEstimatedTime>1 )
                  {
-                     dAvgEstimatedTime = Math.Floor(dAvgEstimatedTime / 1);
+                     dAvgEstimatedTime = Math.Floor(dAvgEstimatedTime);
                      string remainingTime = string.Format("{0:#,#.}", dAvgEstimatedTime);
                      lblMediaEstimatedTime.Content = remainingTime + " Seconds remaining";
                  }
@@ -472,7 +468,7 @@ namespace SyreRen
             btnPauseStart.Visibility = Visibility.Hidden;
             this.lblMediaStartTime.Content = "Download cancelled on " + DateTime.Now.ToString("MMM d ,yyy") + " at " + DateTime.Now.ToString("HH:mm");
             this.lblMediaEstimatedTime.Content = "";
-            progressAninOff(pbFileDownloadStatus, Visibility.Hidden);
+            progressAnimationOnOff(pbFileDownloadStatus, Visibility.Hidden);
             this._cancelMediaDownload(this);    //cancels all the medias which are from the same batch
 
         }
@@ -494,7 +490,7 @@ namespace SyreRen
                     lblMediaStatus.Content = "Downloaded";
                     lblMediaEstimatedTime.Content = "";
                     lblMediaStartTime.Content = "Download finished on " + DateTime.Now.ToString("MMM d ,yyy") + " at " + DateTime.Now.ToString("HH:mm");
-                    progressAninOff(pbFileDownloadStatus, Visibility.Hidden);
+                    progressAnimationOnOff(pbFileDownloadStatus, Visibility.Hidden);
                 }
                 else
                     btnPauseStart.Dispatcher.Invoke((Action)(() =>
@@ -504,7 +500,7 @@ namespace SyreRen
                         lblMediaStatus.Content = "Downloaded";
                         lblMediaEstimatedTime.Content = "";
                         lblMediaStartTime.Content = "Download finished on " + DateTime.Now.ToString("MMM d ,yyy") + " at " + DateTime.Now.ToString("HH:mm");
-                        progressAninOff(pbFileDownloadStatus, Visibility.Hidden);
+                        progressAnimationOnOff(pbFileDownloadStatus, Visibility.Hidden);
                     }));
 
                 if (btnStop.Dispatcher.CheckAccess())
@@ -540,12 +536,12 @@ namespace SyreRen
             set;
         }
 
-        private void progressAninOff(ProgressBar progressBar, Visibility visibility)
+        private void progressAnimationOnOff(ProgressBar progressBar, Visibility visibility)
         {
-            FrameworkElement elment = progressBar.Template.FindName("Animation", progressBar) as FrameworkElement;
-            if (elment != null)
+            FrameworkElement element = progressBar.Template.FindName("Animation", progressBar) as FrameworkElement;
+            if (element != null)
             {
-                elment.Visibility = visibility;
+                element.Visibility = visibility;
             }
         }
         #endregion

@@ -42,7 +42,7 @@ namespace SyreRen
         private void OnExceptionOccured(int number,string errorMessage,HttpStatusCode errorStatusCode)
         {
             this.isExceptionOccured = true;
-            Delegate[] exptDelList = (Delegate[])ExceptionOccured.GetInvocationList();
+            Delegate[] exptDelList = ExceptionOccured.GetInvocationList();
             foreach (Delegate del in exptDelList)
             {
                 ((ExceptionOccured)del).BeginInvoke(number,errorMessage,errorStatusCode, null, null);

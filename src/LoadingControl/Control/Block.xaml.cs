@@ -7,7 +7,7 @@ using System.Windows.Media.Animation;
 namespace LoadingControl.Control
 {
     /// <summary>
-    /// Block.xaml에 대한 상호 작용 논리
+    /// Interaction logic for Block.xaml
     /// </summary>
     public partial class Block : UserControl
     {
