@@ -263,8 +263,8 @@ namespace SyreRen
                     
                     if (!string.IsNullOrEmpty(mediaFolderPath))
                     {
-                        int iindex = mediaFolderPath.LastIndexOf("/") + 1;
-                        string fullPathToInstallationGuide = mediaFolderPath.Substring(0, iindex) + installationGuide + mediaFolderPath.Substring(iindex, (mediaFolderPath.Length - iindex));
+                        int indexAfterLastSlash = mediaFolderPath.LastIndexOf("/") + 1;
+                        string fullPathToInstallationGuide = mediaFolderPath.Substring(0, indexAfterLastSlash) + installationGuide + mediaFolderPath.Substring(indexAfterLastSlash, (mediaFolderPath.Length - indexAfterLastSlash));
                         Process.Start(fullPathToInstallationGuide, "");
                         isFileNotFound = true;
                     }
@@ -359,8 +359,8 @@ namespace SyreRen
 
                     if (!string.IsNullOrEmpty(mediaFolderPath))
                     {
-                        int iindex = mediaFolderPath.LastIndexOf("/") + 1;
-                        string fullPathToReadMe = mediaFolderPath.Substring(0, iindex) + fileName + mediaFolderPath.Substring(iindex, (mediaFolderPath.Length - iindex));
+                        int indexAfterLastSlash = mediaFolderPath.LastIndexOf("/") + 1;
+                        string fullPathToReadMe = mediaFolderPath.Substring(0, indexAfterLastSlash) + fileName + mediaFolderPath.Substring(indexAfterLastSlash, (mediaFolderPath.Length - indexAfterLastSlash));
                         Process.Start(fullPathToReadMe, "");
                         isFileNotFound = true;
                     }

@@ -44,16 +44,16 @@ namespace SyreRen
 
             GlobalVariables.confResponse = ConfirmationResponse.Cancel;
 
-            dynamic objBasicHttpBinding = ESDConsumerHelper.GetInstance().GetResponseFromService();
-            if (objBasicHttpBinding != null && objBasicHttpBinding.success)
+            dynamic serviceResponse = ESDConsumerHelper.GetInstance().GetResponseFromService();
+            if (serviceResponse != null && serviceResponse.success)
             {
                 //Since we have received a response with success, check the type of response
                 //and set the values of global variables accordingly.
-                if (objBasicHttpBinding is downloadManager.ESDRegService.createAppSessionResponse)
+                if (serviceResponse is downloadManager.ESDRegService.createAppSessionResponse)
                 {
                     isUsingBackupService = false;
                 }
-                else if (objBasicHttpBinding is downloadManager.ESDBackupService.createAppSessionResponse)
+                else if (serviceResponse is downloadManager.ESDBackupService.createAppSessionResponse)
                 {
                     isUsingBackupService = true;
                 }
@@ -106,24 +106,24 @@ namespace SyreRen
                         List<FileUrlAndChecksum> lstFileUrlAndChecksum = new List<FileUrlAndChecksum>();
                         long lDownloadSize = 0;
                         
-                        string encURL = string.Empty;
+                        string encryptedURL = string.Empty;
                         if (isUsingBackupService)
                         {
                             downloadManager.ESDBackupService.URLInfo[] uInfo = new downloadManager.ESDBackupService.URLInfo[1];
-                            encURL = ESDConsumerBackup.GetInstance().GetEncryptedURLForAFolder(uInfo, "p", strMediaPath);
+                            encryptedURL = ESDConsumerBackup.GetInstance().GetEncryptedURLForAFolder(uInfo, "p", strMediaPath);
                         }
                         else
                         {
                             downloadManager.ESDRegService.URLInfo[] uInfo = new downloadManager.ESDRegService.URLInfo[1];
-                            encURL = ESDConsumer.GetInstance().GetEncryptedURLForAFolder(uInfo, "p", strMediaPath);
+                            encryptedURL = ESDConsumer.GetInstance().GetEncryptedURLForAFolder(uInfo, "p", strMediaPath);
                         }
 
-                        if (!string.IsNullOrEmpty(encURL))
+                        if (!string.IsNullOrEmpty(encryptedURL))
                         {
-                            int nIndexOne = encURL.LastIndexOf("/") + 1;
+                            int indexAfterLastSlash = encryptedURL.LastIndexOf("/") + 1;
                             foreach (XmlNode node in nodesFilesInfo)
                             {
-                                string strFileUrl = encURL.Substring(0, nIndexOne) + node.InnerText + encURL.Substring(nIndexOne, (encURL.Length - nIndexOne));
+                                string strFileUrl = encryptedURL.Substring(0, indexAfterLastSlash) + node.InnerText + encryptedURL.Substring(indexAfterLastSlash, (encryptedURL.Length - indexAfterLastSlash));
 
                                 string strCheckSum = node.Attributes["checksum"].Value;
                           

@@ -122,7 +122,7 @@ namespace SyreRen
 
                     if (!DownloadManager.Instance.MediaDownloadController.IsAnyMediaPaused)
                     {
-                        DMStatusStripTaskLabe2.Dispatcher.Invoke((Action)(() =>
+                        DMStatusStripTaskLabel2.Dispatcher.Invoke((Action)(() =>
                         {
                             DisplayHeartBeat("STOP");
                             NotifyIconHelper.GetInstance().TOOLTIPTEXT = "";
@@ -207,7 +207,6 @@ namespace SyreRen
                         else if (installerThread.IsAlive != true)
                         {
                             Logger.WriteToLog("Installer thread is not alive. Creating new installer thread.");
-                            installerThread = null;
                             installerThread = new Thread(new ThreadStart(ProcessInstallerQueue));
                             installerThread.Start();
                         }
@@ -545,7 +544,6 @@ namespace SyreRen
                 else if (installerThread.IsAlive != true)
                 {
                     Logger.WriteToLog("Installer thread is not alive. Creating new installer thread.");
-                    installerThread = null;
                     installerThread = new Thread(new ThreadStart(ProcessInstallerQueue));
                     installerThread.Start();
                 }
@@ -642,7 +640,7 @@ namespace SyreRen
                         // get the file information 
                         XmlNodeList fileList = originalSelectedReleaseNode.SelectSingleNode("descendant::FILES").ChildNodes;
                         List<FileUrlAndChecksum> filesArrayList = new List<FileUrlAndChecksum>();
-                        long totalSizeOfTorrentFile = 0;
+                        long totalSizeOfMediaFiles = 0;
                         string folderContents = string.Empty;
 
                         if (isUsingBackupService == false)
@@ -667,10 +665,10 @@ namespace SyreRen
                                 string sFileUrl = decryptedFolderURL.Substring(0, lastIndexOfSlash) + file.InnerText + decryptedFolderURL.Substring(lastIndexOfSlash, decryptedFolderURL.Length - lastIndexOfSlash);
                                 string sFileChecksum = file.Attributes["checksum"].Value;
                                 filesArrayList.Add(new FileUrlAndChecksum(sFileUrl, sFileChecksum));
-                                totalSizeOfTorrentFile += long.Parse(file.Attributes["size"].Value);
+                                totalSizeOfMediaFiles += long.Parse(file.Attributes["size"].Value);
                             }
 
-                            MediaInfo media = new MediaInfo(productName + productVersionToDownload, productVersionToDownload, identificationTag, absolutePath, filesArrayList, totalSizeOfTorrentFile, GlobalVariables.confResponse, innerPath, true, false, true);
+                            MediaInfo media = new MediaInfo(productName + productVersionToDownload, productVersionToDownload, identificationTag, absolutePath, filesArrayList, totalSizeOfMediaFiles, GlobalVariables.confResponse, innerPath, true, false, true);
                             mediaList.Add(media);
 
                             if (DownloadManager.Instance.IsFirstOccurance == true)
@@ -735,8 +733,8 @@ namespace SyreRen
 
                     XmlNode selectedReleaseNode = mainXmlDocument.SelectSingleNode(selectRelease);
                     string mediaPath = selectedReleaseNode.ParentNode.ParentNode.Attributes["url"].Value;
-                    string productParth = selectedReleaseNode.ParentNode.SelectSingleNode("descendant::MEDIAPATH").InnerText;
-                    productPath = Utilities.NormalizePath(mediaPath + "\\" + productParth);
+                    string relativeMediaPath = selectedReleaseNode.ParentNode.SelectSingleNode("descendant::MEDIAPATH").InnerText;
+                    productPath = Utilities.NormalizePath(mediaPath + "\\" + relativeMediaPath);
                     productGuid = selectedReleaseNode.ParentNode.SelectSingleNode("descendant::GUID").InnerText;
 
                     XmlNode setupFileNode = selectedReleaseNode.ParentNode.SelectSingleNode("descendant::SETUPFILE");

@@ -24,7 +24,7 @@ using System.Xml.Serialization;
 
 namespace SyreRen
 {
-    public partial class MainWindow : Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class MainWindow : Window
     {
         private bool CheckAndConfigureGroupPolicy()
         {
@@ -231,15 +231,15 @@ namespace SyreRen
                 System.Windows.Duration animationDuration = new System.Windows.Duration(TimeSpan.FromSeconds(1));
                 DoubleAnimation opacityAnimation = new DoubleAnimation();
                 opacityAnimation.Duration = animationDuration;
-                this.sbHeartBtAnm.Duration = animationDuration;
-                this.sbHeartBtAnm.AutoReverse = true;
-                this.sbHeartBtAnm.RepeatBehavior = RepeatBehavior.Forever;
-                this.sbHeartBtAnm.Children.Add(opacityAnimation);
+                this.sbHeartBeatAnimation.Duration = animationDuration;
+                this.sbHeartBeatAnimation.AutoReverse = true;
+                this.sbHeartBeatAnimation.RepeatBehavior = RepeatBehavior.Forever;
+                this.sbHeartBeatAnimation.Children.Add(opacityAnimation);
                 Storyboard.SetTarget(opacityAnimation, this.iDownloadview);
                 Storyboard.SetTargetProperty(opacityAnimation, new PropertyPath("(Opacity)"));
                 opacityAnimation.From = 1;
                 opacityAnimation.To = 0.2;
-                this.Resources.Add("AnimationStoryBrd", this.sbHeartBtAnm);
+                this.Resources.Add("AnimationStoryBrd", this.sbHeartBeatAnimation);
             }
 
             switch (name)
@@ -251,16 +251,16 @@ namespace SyreRen
                     }
                 case "START":
                     {
-                        if (sbHeartBtAnm.Dispatcher.CheckAccess())
+                        if (sbHeartBeatAnimation.Dispatcher.CheckAccess())
                         {
-                            this.sbHeartBtAnm.Begin();
+                            this.sbHeartBeatAnimation.Begin();
                         }
                         else
                         {
-                            this.sbHeartBtAnm.Dispatcher.Invoke(
+                            this.sbHeartBeatAnimation.Dispatcher.Invoke(
                                 delegate
                                 {
-                                    this.sbHeartBtAnm.Begin();
+                                    this.sbHeartBeatAnimation.Begin();
                                 }
                             );
                         }
@@ -271,16 +271,16 @@ namespace SyreRen
                     }
                 case "STOP":
                     {
-                        if (this.sbHeartBtAnm.Dispatcher.CheckAccess())
+                        if (this.sbHeartBeatAnimation.Dispatcher.CheckAccess())
                         {
-                            this.sbHeartBtAnm.Stop();
+                            this.sbHeartBeatAnimation.Stop();
                         }
                         else
                         {
-                            this.sbHeartBtAnm.Dispatcher.Invoke(
+                            this.sbHeartBeatAnimation.Dispatcher.Invoke(
                                 delegate
                                 {
-                                    this.sbHeartBtAnm.Stop();
+                                    this.sbHeartBeatAnimation.Stop();
                                 }
                             );
                         }
@@ -291,16 +291,16 @@ namespace SyreRen
                     }
                 default:
                     {
-                        if (sbHeartBtAnm.Dispatcher.CheckAccess())
+                        if (sbHeartBeatAnimation.Dispatcher.CheckAccess())
                         {
-                            sbHeartBtAnm.Stop();
+                            sbHeartBeatAnimation.Stop();
                         }
                         else
                         {
-                            sbHeartBtAnm.Dispatcher.Invoke(
+                            sbHeartBeatAnimation.Dispatcher.Invoke(
                                 delegate
                                 {
-                                    sbHeartBtAnm.Stop();
+                                    sbHeartBeatAnimation.Stop();
                                 }
                             );
                         }
@@ -635,14 +635,14 @@ namespace SyreRen
                         {
                             if (this.DMStatusStrip.Dispatcher.CheckAccess())
                             {
-                                this.DMStatusStripTaskLabe2.Content = this.statusStripStrings[2];
+                                this.DMStatusStripTaskLabel2.Content = this.statusStripStrings[2];
                             }
                             else
                             {
                                 this.DMStatusStrip.Dispatcher.Invoke(
                                     delegate
                                     {
-                                        this.DMStatusStripTaskLabe2.Content = this.statusStripStrings[2];
+                                        this.DMStatusStripTaskLabel2.Content = this.statusStripStrings[2];
                                     }
                                 );
                             }
@@ -719,14 +719,14 @@ namespace SyreRen
                         {
                             if (this.DMStatusStrip.Dispatcher.CheckAccess())
                             {
-                                this.DMStatusStripTaskLabe2.Content = this.statusStripStrings[2];
+                                this.DMStatusStripTaskLabel2.Content = this.statusStripStrings[2];
                             }
                             else
                             {
                                 this.DMStatusStrip.Dispatcher.Invoke(
                                     delegate
                                     {
-                                        this.DMStatusStripTaskLabe2.Content = this.statusStripStrings[2];
+                                        this.DMStatusStripTaskLabel2.Content = this.statusStripStrings[2];
                                     }
                                 );
                             }

@@ -23,7 +23,6 @@ namespace SyreRen
         {
             if (!isUserAuthenticated)
             {
-                objAuthenticationWindow = null;
                 objAuthenticationWindow = new AuthWindow();
                 objAuthenticationWindow.ShowDialog();
 
@@ -234,13 +233,13 @@ namespace SyreRen
                 diffFound = false;
                 diffXmlDoc = new XmlDocument();
                 diffXmlDoc.CreateXmlDeclaration("1.0", "UTF-8", null);
-                XmlElement rootElement2 = diffXmlDoc.CreateElement("root");
-                diffXmlDoc.AppendChild(rootElement2);
+                XmlElement diffRootElement = diffXmlDoc.CreateElement("root");
+                diffXmlDoc.AppendChild(diffRootElement);
 
                 XmlDocument currentStructureDoc = new XmlDocument();
                 currentStructureDoc.CreateXmlDeclaration("1.0", "UTF-8", null);
-                XmlElement rootElement3 = currentStructureDoc.CreateElement("root");
-                currentStructureDoc.AppendChild(rootElement3);
+                XmlElement currentStructureRootElement = currentStructureDoc.CreateElement("root");
+                currentStructureDoc.AppendChild(currentStructureRootElement);
 
                 if (objLocalRep == null)
                 {
@@ -269,13 +268,13 @@ namespace SyreRen
             diffFound = false;
             diffXmlDoc = new XmlDocument();
             diffXmlDoc.CreateXmlDeclaration("1.0", "UTF-8", null);
-            XmlElement rootElement2 = diffXmlDoc.CreateElement("root");
-            diffXmlDoc.AppendChild(rootElement2);
+            XmlElement diffRootElement = diffXmlDoc.CreateElement("root");
+            diffXmlDoc.AppendChild(diffRootElement);
 
             XmlDocument currentStructureDoc = new XmlDocument();
             currentStructureDoc.CreateXmlDeclaration("1.0", "UTF-8", null);
-            XmlElement rootElement3 = currentStructureDoc.CreateElement("root");
-            currentStructureDoc.AppendChild(rootElement3);
+            XmlElement currentStructureRootElement = currentStructureDoc.CreateElement("root");
+            currentStructureDoc.AppendChild(currentStructureRootElement);
 
             if (objServerRep == null)
             {
@@ -379,26 +378,17 @@ namespace SyreRen
 
                         #region Update localcacheinfo
 
-                        bool dummyResult3 = false;
-                        try
+                        lock (localCacheInfoXmlDoc)
                         {
-                            System.Threading.Monitor.Enter(localCacheInfoXmlDoc, ref dummyResult3);
-                            string xpath1 = "//MEDIA/MEDIAPATH[text() = '" + mediaPath + "']";
+                            string xpathLocalCacheMedia = "//MEDIA/MEDIAPATH[text() = '" + mediaPath + "']";
 
-                            fileNode = localCacheInfoXmlDoc.SelectSingleNode(xpath1).ParentNode.SelectSingleNode(downloadStatusSubPath);
+                            fileNode = localCacheInfoXmlDoc.SelectSingleNode(xpathLocalCacheMedia).ParentNode.SelectSingleNode(downloadStatusSubPath);
                             if (fileNode != null)
                             {
                                 fileNode.Attributes["downloadstatus"].Value = Constants.STATUS_DOWNLOADED;
                             }
 
-                             localCacheInfoXmlDoc.SelectSingleNode(xpath1).ParentNode.SelectSingleNode(xpath_downloadStatus).InnerText = Constants.STATUS_DOWNLOADING;
-                        }
-                        finally
-                        {
-                            if (dummyResult3)
-                            {
-                                System.Threading.Monitor.Exit(localCacheInfoXmlDoc);
-                            }
+                             localCacheInfoXmlDoc.SelectSingleNode(xpathLocalCacheMedia).ParentNode.SelectSingleNode(xpath_downloadStatus).InnerText = Constants.STATUS_DOWNLOADING;
                         }
 
                         #endregion
@@ -425,20 +415,11 @@ namespace SyreRen
                     }
 
 
-                    bool dummyResult3 = false;
-                    try
+                    lock (localCacheInfoXmlDoc)
                     {
-                        System.Threading.Monitor.Enter(localCacheInfoXmlDoc, ref dummyResult3);
-                        string xpath1 = "//MEDIA/MEDIAPATH[text() = '" + currentMediaPath + "']";
-                        localCacheInfoXmlDoc.SelectSingleNode(xpath1).ParentNode.SelectSingleNode("descendant::DOWNLOADSTATUS").InnerText = "downloaded";
-                        localCacheInfoXmlDoc.SelectSingleNode(xpath1).ParentNode.SelectSingleNode("descendant::DOWNLOADLOCATION").InnerText = Utilities.NormalizePath(this.localRepositoryPath + "\\" + currentMediaPath);
-                    }
-                    finally
-                    {
-                        if (dummyResult3)
-                        {
-                            System.Threading.Monitor.Exit(localCacheInfoXmlDoc);
-                        }
+                        string xpathLocalCacheMedia = "//MEDIA/MEDIAPATH[text() = '" + currentMediaPath + "']";
+                        localCacheInfoXmlDoc.SelectSingleNode(xpathLocalCacheMedia).ParentNode.SelectSingleNode("descendant::DOWNLOADSTATUS").InnerText = "downloaded";
+                        localCacheInfoXmlDoc.SelectSingleNode(xpathLocalCacheMedia).ParentNode.SelectSingleNode("descendant::DOWNLOADLOCATION").InnerText = Utilities.NormalizePath(this.localRepositoryPath + "\\" + currentMediaPath);
                     }
 
                 }

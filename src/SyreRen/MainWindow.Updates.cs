@@ -550,15 +550,15 @@ namespace SyreRen
             string detailsFileXpath = "//repository[@url='" + localRepositoryPath + "']" + "/MEDIA[@TYPE='" + relativeMediaRepo + "']" + "[PRODUCT = '" + objDataItem.PackageName + "']" + "[RELEASE_VERSION = '" + objDataItem.Version + "']" +
                                                                 "/DETAILSFILE";
             string strInfoFile = Constants.DETAILS_INFO_FILENAME;
-            XmlNode dlocNode = mainXmlDocument.SelectSingleNode(downloadLocationXPath);
+            XmlNode downloadLocationNode = mainXmlDocument.SelectSingleNode(downloadLocationXPath);
             XmlNode detailsFileNode = mainXmlDocument.SelectSingleNode(detailsFileXpath);
             if (detailsFileNode != null && !string.IsNullOrEmpty(detailsFileNode.InnerText))
             {
                 strInfoFile = detailsFileNode.InnerText;
             }
-            if (dlocNode != null)
+            if (downloadLocationNode != null)
             {
-                string strProductsInfoPath = Utilities.ReplaceForwardSlashWithBackwardSlash(Path.Combine(dlocNode.InnerText, strInfoFile));
+                string strProductsInfoPath = Utilities.ReplaceForwardSlashWithBackwardSlash(Path.Combine(downloadLocationNode.InnerText, strInfoFile));
                 if (System.IO.File.Exists(strProductsInfoPath))
                 {
                     System.Diagnostics.Process.Start(strProductsInfoPath, "");

@@ -19,7 +19,6 @@ using System.Windows.Interop;
 using System.Net.NetworkInformation;
 using System.Windows.Documents;
 using System.ComponentModel.Design;
-using static System.Collections.Specialized.BitVector32;
 
 namespace SyreRen
 {
@@ -28,7 +27,7 @@ namespace SyreRen
     /// </summary>
     public partial class MainWindow : Window
     {
-        Storyboard sbHeartBtAnm = new Storyboard();
+        Storyboard sbHeartBeatAnimation = new Storyboard();
 
         public const int MONITOR_DEFAULTTOPRIMARY = 0x00000001;
         public const int MONITOR_DEFAULTTONEAREST = 0x00000002;
