@@ -465,7 +465,7 @@ namespace SyreRen
         public static string ABORTING_INSTLLATION_DUE_TO_SPACE = "Aborting Installation as it requires {0} GB on installation drive.";
 
         // Product info keys.
-        public static string ORACD_PRODUCT_INFO = "ORCADPRODUCTS";
+        public static string ORCAD_PRODUCT_INFO = "ORCADPRODUCTS";
         public static string ALL_PRODUCT_INFO = "ALLPRODUCTS";
 
         /// <summary> Setup executable. </summary>
